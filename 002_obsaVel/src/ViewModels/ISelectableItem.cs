@@ -1,0 +1,10 @@
+namespace obsaVel.ViewModels
+{
+    /// <summary>
+    /// DisplayName is the text shown in selection lists.
+    /// </summary>
+    public interface ISelectableItem
+    {
+        string DisplayName { get; }
+    }
+}

@@ -1,0 +1,15 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace obsaVel.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class TutorialStepTwoAView : ContentView
+    {
+        public TutorialStepTwoAView()
+        {
+            // Builds the XAML labels, whose texts come from keyed BindingContext entries.
+            InitializeComponent();
+        }
+    }
+}
