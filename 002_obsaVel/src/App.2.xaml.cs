@@ -15,6 +15,7 @@ namespace obsaVel
     {
         public AppBootstrapper()
         {
+            ReactiveUI.XamForms.XamFormsRegistration.Register(Locator.CurrentMutable);
             InitServices();
             InitViews();
         }

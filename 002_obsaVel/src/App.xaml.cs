@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Diagnostics;
 using obsaVel.Contracts;
-using obsaVel.Service;
 using Microsoft.AppCenter;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
@@ -35,12 +34,12 @@ namespace obsaVel
             StopTimer("App.Ctor");
         }
         /// <summary>
-        /// Default shrinks and Big enlarges the XAML sizes; any other DeviceSize keeps them, e.g.
-        /// SizeBase is 13 for Default, 21 for Big and 14 otherwise.
+        /// Small shrinks and Big enlarges the XAML sizes; any other DeviceSize keeps them, e.g.
+        /// SizeBase is 13 for Small, 21 for Big and 14 otherwise.
         /// </summary>
         private void SetFontSizes(DeviceSize deviceSize)
         {
-            if (deviceSize == DeviceSize.Default)
+            if (deviceSize == DeviceSize.Small)
             {
                 Application.Current.Resources["SizeCardData"] = 25d;
                 Application.Current.Resources["SizeDataBig"] = 20d;

@@ -34,6 +34,22 @@ namespace obsaVel.Droid
         }
 
 
+        public void Write(System.Exception exception, [Localizable(false)] string message, LogLevel logLevel)
+        {
+            Write($"{message}: {exception}", logLevel);
+        }
+
+        public void Write([Localizable(false)] string message, System.Type type, LogLevel logLevel)
+        {
+            Write($"{type.Name}: {message}", logLevel);
+        }
+
+        public void Write(System.Exception exception, [Localizable(false)] string message, System.Type type, LogLevel logLevel)
+        {
+            Write($"{type.Name}: {message}: {exception}", logLevel);
+        }
+
+
         /// <summary>
         /// Writes debug output without needing a logger instance, and ignores the Level property.
         /// </summary>

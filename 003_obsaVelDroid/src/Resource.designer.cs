@@ -1,5 +1,7 @@
 #pragma warning disable 1591
 
+[assembly: global::Android.Runtime.ResourceDesignerAttribute("obsaVel.Droid.Resource", IsApplication=true)]
+
 namespace obsaVel.Droid {
 	
 	
@@ -9,6 +11,20 @@ namespace obsaVel.Droid {
 	public partial class Resource {
 		
 		public partial class Styleable {
+			
+			public static int[] ActionBar, ActionBarLayout, ActionMenuItemView, ActionMenuView, ActionMode, ActivityChooserView,
+				AlertDialog, AnimatedStateListDrawableCompat, AnimatedStateListDrawableItem, AnimatedStateListDrawableTransition,
+				AppBarLayout, AppBarLayoutStates, AppBarLayout_Layout, AppCompatImageView, AppCompatSeekBar, AppCompatTextHelper,
+				AppCompatTextView, AppCompatTheme, BottomAppBar, BottomNavigationView, BottomSheetBehavior_Layout, ButtonBarLayout,
+				CardView, Chip, ChipGroup, CollapsingToolbarLayout, CollapsingToolbarLayout_Layout, ColorStateListItem,
+				CompoundButton, CoordinatorLayout, CoordinatorLayout_Layout, DesignTheme, DrawerArrowToggle, FloatingActionButton,
+				FloatingActionButton_Behavior_Layout, FlowLayout, FontFamily, FontFamilyFont, ForegroundLinearLayout,
+				GradientColor, GradientColorItem, LinearLayoutCompat, LinearLayoutCompat_Layout, ListPopupWindow, LoadingImageView,
+				MapAttrs, MaterialButton, MaterialCardView, MaterialComponentsTheme, MediaRouteButton, MenuGroup, MenuItem,
+				MenuView, NavigationView, PopupWindow, PopupWindowBackgroundState, RecycleListView, RecyclerView,
+				ScrimInsetsFrameLayout, ScrollingViewBehavior_Layout, SearchView, SignInButton, Snackbar, SnackbarLayout, Spinner,
+				StateListDrawable, StateListDrawableItem, SwitchCompat, TabItem, TabLayout, TextAppearance, TextInputLayout,
+				ThemeEnforcement, Toolbar, View, ViewBackgroundHelper, ViewStubCompat;
 			
 			static Styleable() {
 				ActionBar = new int[] {
@@ -807,6 +823,139 @@ namespace obsaVel.Droid {
 			}
 		}
 		
+		
+		public partial class Drawable {
+			
+			public const int ArrowBlue = 2131230720;
+			public const int ArrowGray = 2131230721;
+			public const int ArrowWhite = 2131230722;
+			public const int CheckedBlue = 2131230723;
+			public const int FavoriteChecked = 2131230724;
+			public const int Favorites = 2131230725;
+			public const int GraphicFullScreen = 2131230726;
+			public const int InformationBlue = 2131230727;
+			public const int Maps = 2131230728;
+			public const int MoreContact = 2131230729;
+			public const int MoreInformation = 2131230730;
+			public const int MoreProfile = 2131230731;
+			public const int MoreSettings = 2131230732;
+			public const int PlaceDetailFavorite = 2131230733;
+			public const int PlaceDetailFavoriteChecked = 2131230734;
+			public const int Places = 2131230735;
+			public const int SeaStatus = 2131230736;
+			public const int SpainGobern = 2131230737;
+			public const int TableClock = 2131230738;
+			public const int TutorialBottomBackground = 2131230739;
+			public const int TutorialLogoBlue = 2131230740;
+			public const int UserPosition = 2131230741;
+			public const int White = 2131230742;
+			public const int bg_nivel_del_mar_0 = 2131230743;
+			public const int bg_nivel_del_mar_1 = 2131230744;
+			public const int bg_nivel_del_mar_2 = 2131230745;
+			public const int bg_nivel_del_mar_3 = 2131230746;
+			public const int bg_nivel_del_mar_4 = 2131230747;
+			public const int bg_oleaje_0 = 2131230748;
+			public const int bg_oleaje_1 = 2131230749;
+			public const int bg_oleaje_2 = 2131230750;
+			public const int bg_oleaje_3 = 2131230751;
+			public const int bg_oleaje_4 = 2131230752;
+			public const int bg_viento_0 = 2131230753;
+			public const int bg_viento_1 = 2131230754;
+			public const int bg_viento_2 = 2131230755;
+			public const int bg_viento_3 = 2131230756;
+			public const int bg_viento_4 = 2131230757;
+			public const int combo = 2131230758;
+			public const int combo_off = 2131230759;
+			public const int detail = 2131230760;
+			public const int disclosureIndicator = 2131230761;
+			public const int hotelLocationIcon = 2131230762;
+			public const int ic_car_station = 2131230763;
+			public const int ic_cluster = 2131230764;
+			public const int ic_parking_lot = 2131230765;
+			public const int ic_pin = 2131230766;
+			public const int ic_pin_business = 2131230767;
+			public const int icon_check_white = 2131230768;
+			public const int icon_error = 2131230769;
+			public const int icon_help = 2131230770;
+			public const int level = 2131230771;
+			public const int level_off = 2131230772;
+			public const int list = 2131230773;
+			public const int list_check = 2131230774;
+			public const int localidad = 2131230775;
+			public const int logoWater = 2131230776;
+			public const int logo_aemet = 2131230777;
+			public const int map = 2131230778;
+			public const int map_check = 2131230779;
+			public const int more = 2131230780;
+			public const int playa = 2131230781;
+			public const int puerto = 2131230782;
+			public const int sea = 2131230783;
+			public const int sea_off = 2131230784;
+			public const int sky_clear = 2131230787;
+			public const int sky_clear_night = 2131230788;
+			public const int sky_cloudy = 2131230789;
+			public const int sky_fog = 2131230790;
+			public const int sky_partly_cloudy = 2131230791;
+			public const int sky_partly_cloudy_night = 2131230792;
+			public const int sky_rain = 2131230793;
+			public const int sky_snow = 2131230794;
+			public const int sky_storm = 2131230795;
+			public const int temp_arrow_down = 2131230785;
+			public const int temp_arrow_up = 2131230786;
+			public const int zone_1_1 = 2131230796;
+			public const int zone_1_2 = 2131230797;
+			public const int zone_1_3 = 2131230798;
+			public const int zone_1_4 = 2131230799;
+			public const int zone_2_1 = 2131230800;
+			public const int zone_2_2 = 2131230801;
+			public const int zone_2_3 = 2131230802;
+			public const int zone_2_4 = 2131230803;
+			public const int zone_3_1 = 2131230804;
+			public const int zone_3_2 = 2131230805;
+			public const int zone_3_3 = 2131230806;
+			public const int zone_3_4 = 2131230807;
+			public const int zone_4_1 = 2131230808;
+			public const int zone_4_2 = 2131230809;
+			public const int zone_4_3 = 2131230810;
+			public const int zone_4_4 = 2131230811;
+			public const int zone_6_1 = 2131230812;
+			public const int zone_6_2 = 2131230813;
+			public const int zone_6_3 = 2131230814;
+			public const int zone_6_4 = 2131230815;
+			public const int zone_7_1 = 2131230816;
+			public const int zone_7_2 = 2131230817;
+			public const int zone_7_3 = 2131230818;
+			public const int zone_7_4 = 2131230819;
+			public const int zone_8_1 = 2131230820;
+			public const int zone_8_2 = 2131230821;
+			public const int zone_8_3 = 2131230822;
+			public const int zone_8_4 = 2131230823;
+			public const int zone_9_1 = 2131230824;
+			public const int zone_9_2 = 2131230825;
+			public const int zone_9_3 = 2131230826;
+			public const int zone_9_4 = 2131230827;
+			
+			private Drawable() {
+			}
+		}
+		
+		public partial class Id {
+			
+			public const int contentLayout = 2131361792;
+			public const int progressBar = 2131361793;
+			
+			private Id() {
+			}
+		}
+		
+		public partial class Layout {
+			
+			public const int custom_switch = 2131492864;
+			public const int maslovka = 2131492865;
+			
+			private Layout() {
+			}
+		}
 		
 		public partial class Xml {
 			

@@ -10,6 +10,12 @@ namespace obsaVel.Models
         Beach = 3, 
         Harbor = 1, 
         User = 4,
-        Generic = 5
+        Generic = 5,
+        // Marker kinds the Android map renderer knows; the API sends none of them.
+        Charging = 6,
+        Parking = 7,
+        Hotel = 8,
+        ListedBusiness = 9,
+        ClosedActivity = 10
     }
 }

@@ -8,8 +8,7 @@ using obsaVel.Contracts.Services;
 using obsaVel.Helpers;
 using obsaVel.Models;
 using obsaVel.Models.Api.Predictions;
-using obsaVel.Models.Api.Weather;
-using obsaVel.Models.Shared;
+using obsaVel.Models.Api.Locations;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Splat;
@@ -168,7 +167,7 @@ namespace obsaVel.Services
             try
             {
                 List<(DateTime predDate, string alert)> response = new List<(DateTime predDate, string alert)>();
-                PointsLocationDetailResponse pointDetailResponseContent = await _obsavelApi.GetLocationPoints(locationId, cancellationToken).ConfigureAwait(false);
+                LocationPointsResponse pointDetailResponseContent = await _obsavelApi.GetLocationPoints(locationId, cancellationToken).ConfigureAwait(false);
                 // A null point detail or a missing Content throws here and ends in the null result
                 // below.
                 WindAlertForecastResponse content = await _obsavelApi.GetWindAlertForecast(pointDetailResponseContent.Content.Siwana, cancellationToken).ConfigureAwait(false);

@@ -8,6 +8,7 @@ using ReactiveUI.Fody.Helpers;
 using Splat;
 using System;
 using System.Net.Http;
+using System.Reactive;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Runtime.CompilerServices;
@@ -76,7 +77,7 @@ namespace obsaVel.ViewModels
             get { return _internetAvailable; }
             set { this.RaiseAndSetIfChanged(ref _internetAvailable, value); }
         }
-        public ReactiveCommand BackCommand { get; protected set; }        
+        public ReactiveCommand<Unit, Unit> BackCommand { get; protected set; }        
         protected INavigationService _navigationService { get; set; }
         protected IConnectivityService _connectivityService { get; set; }
         protected ILogger _logger { get; set; }
@@ -124,12 +125,12 @@ namespace obsaVel.ViewModels
         /// Observing ThrownExceptions stops ReactiveUI from sending command failures to its default
         /// handler, which would otherwise rethrow them.
         /// </summary>
-        protected void CommandsExceptionHandler(params ReactiveCommand[] commands)
+        protected void CommandsExceptionHandler(params IReactiveCommand[] commands)
         {
             commands.ForEach(HandleCommandException);
         }
 
-        void HandleCommandException(ReactiveCommand command)
+        void HandleCommandException(IReactiveCommand command)
         {
             // Observed on the main thread because LogError may show alerts and change bound
             // properties.

@@ -58,7 +58,7 @@ namespace obsaVel.ViewModels
 
         [Reactive] public SeaLevelReferenceSelectableItem SelectedSeaLevelRefence { get; set; }
 
-		public ReactiveCommand InitCommand { get; }
+		public ReactiveCommand<Unit, Unit> InitCommand { get; }
 
         [Reactive] public List<LanguageSelectableItem> LanguagesItems { get; set; }
 

@@ -7,6 +7,7 @@ using Splat;
 using obsaVel.Models;
 using ReactiveUI;
 using ReactiveUI.Fody.Helpers;
+using System.Reactive;
 using System.Reactive.Linq;
 using obsaVel.Contracts;
 using System.Reactive.Subjects;
@@ -46,8 +47,8 @@ namespace obsaVel.ViewModels
         [ObservableAsProperty]
         public DateTime UpdateDate { get; }
 
-        public ReactiveCommand InitCommand { get; }
-        public ReactiveCommand EditCommand { get; }
+        public ReactiveCommand<Unit, Unit> InitCommand { get; }
+        public ReactiveCommand<Unit, Unit> EditCommand { get; }
 
         private void Dispose()
         {

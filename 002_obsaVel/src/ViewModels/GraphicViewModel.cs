@@ -14,7 +14,7 @@ namespace obsaVel.ViewModels
     public class GraphicViewModel : BaseViewModel
     {
         [ReactiveUI.Fody.Helpers.Reactive]
-        public ReactiveCommand FullScreenCommand { get; private set; }
+        public ReactiveCommand<Unit, Unit> FullScreenCommand { get; private set; }
 
         public string ListUrl { get; private set; }
 

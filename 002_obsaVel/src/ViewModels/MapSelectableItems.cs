@@ -2,7 +2,6 @@ using System;
 using System.Linq.Expressions;
 using ReactiveUI.Fody.Helpers;
 using Xamarin.Forms;
-using obsaVel.Controls;
 
 namespace obsaVel.ViewModels
 {

@@ -1,4 +1,5 @@
 using System;
+using System.Reactive;
 using System.Reactive.Linq;
 using System.Collections.Generic;
 using obsaVel.Models;
@@ -34,7 +35,7 @@ namespace obsaVel.ViewModels
         [Reactive]
         public List<MapSelectableItems> MapTypes { get; set; }
 
-        public ReactiveCommand LoadCommand { get; }
+        public ReactiveCommand<Unit, Unit> LoadCommand { get; }
 
         public MapsViewModel(IPlatformService platformService = null)
         {

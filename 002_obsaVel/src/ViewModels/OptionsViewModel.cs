@@ -2,6 +2,7 @@ using obsaVel.Locales;
 using obsaVel.Services;
 using ReactiveUI;
 using ReactiveUI.Fody.Helpers;
+using Splat;
 using System;
 using System.Reactive;
 using System.Reactive.Linq;

@@ -1,9 +1,5 @@
 using obsaVel.Models;
 using obsaVel.Models.Api.Predictions;
-using obsaVel.Models.Api.Reports;
-using obsaVel.Models.Api.Vms;
-using obsaVel.Models.Api.Weather;
-using obsaVel.ViewModels.Places.BannersData;
 using Newtonsoft.Json;
 
 namespace obsaVel.ViewModels

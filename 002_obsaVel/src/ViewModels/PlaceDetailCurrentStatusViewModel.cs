@@ -5,6 +5,7 @@ using obsaVel.Models.Api;
 using obsaVel.Services;
 using ReactiveUI;
 using ReactiveUI.Fody.Helpers;
+using Splat;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -49,9 +50,9 @@ namespace obsaVel.ViewModels
         public IEnumerable<CmaPrediction> Predictions { get; }
         #endregion
 
-        public ReactiveCommand InitCommand { get; }
+        public ReactiveCommand<Unit, Task> InitCommand { get; }
         public ReactiveCommand<string, Unit> TabCommand { get; }
-        public ReactiveCommand CheckUserCommand { get; }
+        public ReactiveCommand<Unit, Unit> CheckUserCommand { get; }
 
         string currentTab = "Instruments";
 

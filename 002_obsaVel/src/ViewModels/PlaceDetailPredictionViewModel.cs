@@ -11,7 +11,6 @@ using obsaVel.Extensions;
 using obsaVel.Locales;
 using obsaVel.Models;
 using obsaVel.Models.Api.Predictions;
-using obsaVel.ViewModels.Places.BannersData;
 using obsaVel.Views.Controls;
 using ReactiveUI;
 using ReactiveUI.Fody.Helpers;
@@ -67,8 +66,8 @@ namespace obsaVel.ViewModels
 
         #endregion
 
-        public ReactiveCommand InitCommand { get; }
-        public ReactiveCommand CheckUserCommand { get;  }
+        public ReactiveCommand<Unit, Unit> InitCommand { get; }
+        public ReactiveCommand<Unit, Unit> CheckUserCommand { get;  }
         
         /// <summary>
         /// A null argument is resolved through the Splat locator, so tests can inject their own

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reactive;
 using System.Reactive.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -50,15 +51,15 @@ namespace obsaVel.ViewModels
 
         [Reactive] public AemetPredictionViewModel CurrentStateAemetPrediction { get; set; }
 
-        public ReactiveCommand FavoriteCommand { get; }
+        public ReactiveCommand<Unit, Unit> FavoriteCommand { get; }
 
-        public ReactiveCommand InitCommand { get; }
+        public ReactiveCommand<Unit, Unit> InitCommand { get; }
 
-        public ReactiveCommand MoreCommand { get; }
+        public ReactiveCommand<Unit, Unit> MoreCommand { get; }
 
-        public ReactiveCommand MoreCommandPredictions { get; }
+        public ReactiveCommand<Unit, Unit> MoreCommandPredictions { get; }
 
-        public ReactiveCommand ShowHelpCommand { get; }
+        public ReactiveCommand<Unit, Unit> ShowHelpCommand { get; }
 
         [Reactive] public List<StatusCardInfoViewModel> CurrentStatePredictions { get; set; }
 

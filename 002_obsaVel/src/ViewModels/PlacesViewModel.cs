@@ -4,6 +4,7 @@ using System;
 using System.Reactive.Linq;
 using ReactiveUI;
 using ReactiveUI.Fody.Helpers;
+using Splat;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reactive;
@@ -101,9 +102,9 @@ namespace obsaVel.ViewModels
 
         public ReactiveCommand<string, Unit> ChangeOptionCommand { get; }
 
-        public ReactiveCommand InitCommand { get; }
+        public ReactiveCommand<Unit, Unit> InitCommand { get; }
 
-        public ReactiveCommand SearchCommand { get; }
+        public ReactiveCommand<string, Unit> SearchCommand { get; }
 
         [Reactive]
         public MapType mapType { get; set; }

@@ -29,7 +29,7 @@ namespace obsaVel.ViewModels
             this.WhenAnyValue(x => x.IsAdvancedUser)
                 .Subscribe(x =>
                 {
-                    _sessionManager.SetUserType(x ? UserType.Advanced : UserType.Generic);
+                    _sessionManager.SetUserType(x ? UserType.Advanced : UserType.Simple);
 
                     if (!IsAdvancedUser)
                         _sessionManager.SetSeaLevelReference(SeaLevelReference.NivelMedio);

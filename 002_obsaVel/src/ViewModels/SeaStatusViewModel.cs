@@ -17,7 +17,7 @@ namespace obsaVel.ViewModels
     {
         private readonly ISeaStatusManager _seaStatusManager;
 
-        public ReactiveCommand InitCommand;
+        public ReactiveCommand<Unit, Unit> InitCommand;
 
         public enum StatusTab
         {
@@ -41,7 +41,7 @@ namespace obsaVel.ViewModels
 
         public ReactiveCommand<PredictionLevel, Unit> PredictionTypeCommand { get; }
 
-        public ReactiveCommand ShowInfoCommand { get; }
+        public ReactiveCommand<Unit, Unit> ShowInfoCommand { get; }
 
         public async Task ShowInformationPopUp()
         {
@@ -185,7 +185,7 @@ namespace obsaVel.ViewModels
                 hints.Add(new HelpHint(anchor, message));
         }
 
-        public ReactiveCommand ShowHelpCommand { get; }
+        public ReactiveCommand<Unit, Unit> ShowHelpCommand { get; }
         /// <summary>
         /// Shows whatever hints were last set; before SetAnchors runs the list is null.
         /// </summary>

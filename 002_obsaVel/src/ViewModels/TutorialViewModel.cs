@@ -1,5 +1,4 @@
 using obsaVel.Contracts;
-using obsaVel.Models.ForecastPoints;
 using obsaVel.Services;
 using ReactiveUI.Fody.Helpers;
 using System;
@@ -35,11 +34,11 @@ namespace obsaVel.ViewModels
 
         public ReactiveCommand<string, Unit> SelectUserTypeCommand { get; }
         public ReactiveCommand<int, Unit> SelectPositionCommand { get; }
-        public ReactiveCommand NextStepCommand { get; }
-        public ReactiveCommand InitCommand { get; }
-        public ReactiveCommand ShowInfoCommand { get; }
-        public ReactiveCommand SendMailCommand { get; }
-        public ReactiveCommand OpenLegalConditionsCommand { get; }
+        public ReactiveCommand<Unit, Unit> NextStepCommand { get; }
+        public ReactiveCommand<Unit, Unit> InitCommand { get; }
+        public ReactiveCommand<Unit, Unit> ShowInfoCommand { get; }
+        public ReactiveCommand<Unit, Unit> SendMailCommand { get; }
+        public ReactiveCommand<Unit, Unit> OpenLegalConditionsCommand { get; }
 
 
         [Reactive] public DimUnitSelectableItem SelectedWindVelocity { get; set; }
@@ -72,8 +71,8 @@ namespace obsaVel.ViewModels
                     // IsAdvancedUser.
                     await _navigationService.ShowPopUp<LevelInfoViewModel, LevelInfoBundle>(
                         new LevelInfoBundle(_sessionManager.GetUserType() == UserType.Advanced
-                            ? LevelInfoViewType.Tutorial3
-                            : LevelInfoViewType.Tutorial2));
+                            ? LevelInfoViewType.Tutorial2B
+                            : LevelInfoViewType.Tutorial2A));
                     break;
             }
         }

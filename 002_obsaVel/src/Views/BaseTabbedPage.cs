@@ -12,7 +12,7 @@ namespace obsaVel.Views
     /// <summary>
     /// Tabbed page counterpart of BaseView, resolvable by view model type.
     /// </summary>
-    public class BaseTabbedPage<TViewModel> : TabbedPage, IViewFor<TViewModel> where TViewModel : BaseViewModel
+    public class BaseTabbedPage<TViewModel> : Xamarin.Forms.TabbedPage, IViewFor<TViewModel> where TViewModel : BaseViewModel
     {
         public static readonly BindableProperty ViewModelProperty =
             BindableProperty.Create("ViewModel", typeof(TViewModel), typeof(BasePopup<TViewModel>), default(TViewModel), BindingMode.OneWay, null, OnViewModelChanged);

@@ -2,6 +2,7 @@ using System;
 using obsaVel.Helpers;
 using Splat;
 using Xamarin.Forms;
+using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 
 namespace obsaVel.Views
@@ -156,7 +157,7 @@ namespace obsaVel.Views
             ActivityIndicator.HorizontalOptions = LayoutOptions.FillAndExpand;
             ActivityIndicator.VerticalOptions = LayoutOptions.FillAndExpand;
 
-            var redColor = ((Color)Application.Current.Resources["PrimaryBlueLight"]);
+            var redColor = ((Color)Xamarin.Forms.Application.Current.Resources["PrimaryBlueLight"]);
 
 
 

@@ -9,7 +9,7 @@ using obsaVel.ViewModels;
 namespace obsaVel.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-	public partial class InfoPopupView : PopupPage, IViewFor<InfoPopupViewModel>, IActivatable
+	public partial class InfoPopupView : PopupPage, IViewFor<InfoPopupViewModel>, IActivatableView
     {
         public InfoPopupView()
         {

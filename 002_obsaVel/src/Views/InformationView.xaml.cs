@@ -7,7 +7,6 @@ using System.Reactive.Linq;
 using System.Reactive.Disposables;
 using FFImageLoading.Forms;
 using System.Reactive.Subjects;
-using obsaVel.Resources;
 
 
 namespace obsaVel.Views

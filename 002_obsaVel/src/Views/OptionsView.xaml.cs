@@ -11,7 +11,7 @@ namespace obsaVel.Views {
             this.InitializeComponent();
             // Bindings are made on activation and added to the disposables, so they are released
             // on deactivation and made again with the current ViewModel on the next activation.
-            ReactiveUI.ViewForMixins.WhenActivated(((ReactiveUI.IActivatable)(this)), ((global::System.Action<global::System.Reactive.Disposables.CompositeDisposable>)((disposables) => {
+            ReactiveUI.ViewForMixins.WhenActivated(((ReactiveUI.IActivatableView)(this)), ((global::System.Action<global::System.Reactive.Disposables.CompositeDisposable>)((disposables) => {
                         this.Configuration.CommandParameter = global::obsaVel.ViewModels.OptionsViewModel.Options.Configuration;
                         // All four bindings share one command, typed by Options, and differ only
                         // in the parameter and target control; adding an entry needs both a

@@ -80,12 +80,12 @@ namespace obsaVel.Droid.Extensions
             }
             return drawable;
         }
-        public static int GetPxFromDp(Context context, float dp)
+        public static int GetPxFromDp(this Context context, float dp)
         {
             var metrics = context.Resources.DisplayMetrics;
             return Convert.ToInt32((dp * metrics.Density));
         }
-        public static int GetPxFromDp(Context context, double dp)
+        public static int GetPxFromDp(this Context context, double dp)
         {
             var metrics = context.Resources.DisplayMetrics;
             return Convert.ToInt32((dp * metrics.Density));
@@ -126,7 +126,7 @@ namespace obsaVel.Droid.Extensions
         /// Turns a file-style name into a drawable id. It strips ".png" and lowercases, because
         /// Android resource names are lowercase. Returns 0 when the name is empty or not found.
         /// </summary>
-        public static int GetResourceIdentifierByName(Android.Content.Context context, string drawableName)
+        public static int GetResourceIdentifierByName(this Android.Content.Context context, string drawableName)
         {
             try
             {

@@ -17,6 +17,8 @@ using obsaVel.Droid.Extensions;
 using obsaVel.Helpers;
 using obsaVel.Models;
 
+[assembly: ExportRenderer(typeof(CustomMap), typeof(obsaVel.Droid.Renderers.CustomMapRenderer))]
+
 namespace obsaVel.Droid.Renderers
 {
 	/// <summary>

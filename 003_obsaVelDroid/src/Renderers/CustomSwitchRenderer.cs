@@ -1,10 +1,11 @@
 using Android.Content;
 using Android.Graphics;
 using obsaVel.Droid.Renderers;
-using obsaVel.Views.Pages.Survey.Custom;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Switch = Android.Widget.Switch;
+
+[assembly: ExportRenderer(typeof(Xamarin.Forms.Switch), typeof(obsaVel.Droid.Renderers.CustomSwitchRenderer))]
 
 namespace obsaVel.Droid.Renderers
 {

@@ -13,6 +13,8 @@ using obsaVel.Views.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(CompoundImage), typeof(obsaVel.Droid.Renderers.DroidCompoundImageRenderer))]
+
 namespace obsaVel.Droid.Renderers
 {
     /// <summary>

@@ -8,6 +8,8 @@ using obsaVel.Views.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(GradientLabel), typeof(obsaVel.Droid.Renderers.DroidGradientLabelRenderer))]
+
 namespace obsaVel.Droid.Renderers
 {
     /// <summary>

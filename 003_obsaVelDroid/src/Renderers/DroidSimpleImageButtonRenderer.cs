@@ -12,6 +12,8 @@ using Android.Widget;
 using obsaVel.Droid.Extensions;
 using Android.Util;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(SimpleImageButton), typeof(obsaVel.Droid.Renderers.DroidSimpleImageButtonRenderer))]
+
 namespace obsaVel.Droid.Renderers
 {
     /// <summary>

@@ -9,7 +9,7 @@ namespace Android.Gms.Maps.Utils.Clustering.View {
     /// Managed view of the Java cluster renderer; calls go across JNI to the Java object, so each
     /// member mirrors one Java method of the same name.
     /// </summary>
-    internal interface IClusterRenderer: IJavaObject, IDisposable
+    public interface IClusterRenderer: IJavaObject, IDisposable
     {
 	    void OnAdd ();
 

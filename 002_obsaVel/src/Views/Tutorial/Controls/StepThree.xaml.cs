@@ -19,7 +19,7 @@ namespace obsaVel.Views.Tutorial.Controls
                 // the bindings below read it.
                 if (ViewModel == null)
                 {
-                    ViewModel = DependencyResolverMixins.GetService<TutorialViewModel>(Locator.Current);
+                    ViewModel = Splat.DependencyResolverMixins.GetService<TutorialViewModel>(Locator.Current);
                 }
 
                 // Disposed on deactivation, so reactivating doesn't stack tap bindings.

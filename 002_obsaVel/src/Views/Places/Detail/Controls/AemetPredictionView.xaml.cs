@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using obsaVel.Contracts;
-using obsaVel.Effects;
 using obsaVel.Extensions;
 using obsaVel.Helpers;
 using obsaVel.Locales;

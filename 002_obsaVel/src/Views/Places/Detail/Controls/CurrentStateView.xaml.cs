@@ -56,13 +56,11 @@ namespace obsaVel.Views.Places.Detail.Controls
 
             this.WhenActivated(disposables =>
             {
-                // WhenAnyValue yields a tuple, so this null check never filters; each prediction
-                // may still be null and ShowBottomPredictions handles that per item.
+                // Each prediction may be null; ShowBottomPredictions handles that per item.
                 this.WhenAnyValue(
                     v => v.ViewModel.SurfHeightPrediction,
                     v => v.ViewModel.SeaTemperaturePrediction,
                     v => v.ViewModel.SeaLevelPrediction)
-                    .Where(x => x != null)
                     .Subscribe(t => ShowBottomPredictions(t.Item1, t.Item2, t.Item3))
                     .DisposeWith(disposables);
 

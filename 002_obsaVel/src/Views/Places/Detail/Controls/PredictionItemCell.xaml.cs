@@ -5,6 +5,7 @@ using obsaVel.Extensions;
 using obsaVel.Helpers;
 using obsaVel.Locales;
 using obsaVel.Models.Api;
+using Splat;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

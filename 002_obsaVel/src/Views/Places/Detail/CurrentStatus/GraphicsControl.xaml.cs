@@ -7,7 +7,6 @@ using obsaVel.ViewModels;
 using FFImageLoading.Forms;
 using System.Reactive.Linq;
 using ReactiveUI;
-using reactiveui_forms_test.Resources;
 using obsaVel.Views.Places.Detail.CurrentStatus.Controls;
 using System.Linq;
 

@@ -1,0 +1,28 @@
+using obsaVel.Views.Controls;
+using Xamarin.Forms;
+
+namespace obsaVel.Views.Options.Controls
+{
+    /// <summary>A row of the options list: its image, its title and a disclosure arrow.</summary>
+    public class OptionItem : TappableContentView
+    {
+        public static readonly BindableProperty TitleProperty = BindableProperty.Create(nameof(Title), typeof(string), typeof(OptionItem), propertyChanged: (b, o, n) => ((OptionItem)b).title.Text = (string)n);
+        public static readonly BindableProperty SourceProperty = BindableProperty.Create(nameof(Source), typeof(string), typeof(OptionItem), propertyChanged: (b, o, n) => ((OptionItem)b).image.Source = (string)n);
+
+        readonly Image image = new Image { WidthRequest = 24, HeightRequest = 24 };
+        readonly Label title = new Label { FontSize = 14, TextColor = Color.FromHex("#222e4c"), VerticalTextAlignment = TextAlignment.Center, HorizontalOptions = LayoutOptions.FillAndExpand };
+
+        public string Title { get => (string)GetValue(TitleProperty); set => SetValue(TitleProperty, value); }
+        public string Source { get => (string)GetValue(SourceProperty); set => SetValue(SourceProperty, value); }
+
+        public OptionItem()
+        {
+            Content = new StackLayout
+            {
+                Orientation = StackOrientation.Horizontal,
+                Spacing = 12,
+                Children = { image, title, new Image { Source = "disclosureIndicator", WidthRequest = 12 } }
+            };
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace obsaVel.Views.Places.Controls
+{
+    public class CustomSearchBar : SearchBar
+    {
+    }
+}

@@ -1,0 +1,278 @@
+// Stands in for Xamarin.Forms.Platform.Android's start-up (Forms.Init, FormsAppCompatActivity, ExportRenderer, Platform): a headless platform on the stand-in's main thread that shows pages and creates the registered renderers.
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Xamarin.Forms.Internals;
+using Xamarin.Forms.Platform.Android;
+
+namespace Xamarin.Forms
+{
+    [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
+    public sealed class ExportRendererAttribute : HandlerAttribute
+    {
+        public ExportRendererAttribute(Type handler, Type target) : base(handler, target) { }
+    }
+
+    public static class Forms
+    {
+        public static bool IsInitialized { get; private set; }
+
+        /// <summary>Sets Xamarin.Forms' platform to the headless one and registers the [assembly: ExportRenderer] renderers with its Registrar.</summary>
+        public static void Init(Context activity, Bundle bundle)
+        {
+            if (IsInitialized) return;
+            Device.PlatformServices = new HeadlessPlatformServices();
+            Device.Info = new HeadlessDeviceInfo(activity.Resources.DisplayMetrics);
+            Device.SetIdiom(TargetIdiom.Phone);
+            DependencyService.Register<ISystemResourcesProvider, HeadlessResources>();
+            Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
+            IsInitialized = true;
+        }
+
+        sealed class HeadlessPlatformServices : IPlatformServices
+        {
+            public bool IsInvokeRequired => !Instrumentation.IsMainThread;
+            public string RuntimePlatform => Device.Android;
+            public OSAppTheme RequestedTheme => OSAppTheme.Light;
+            public void BeginInvokeOnMainThread(Action action) => Instrumentation.Post(action);
+            public Ticker CreateTicker() => new HeadlessTicker();
+            public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
+            public string GetHash(string input) => GetMD5Hash(input);
+            public Color GetNamedColor(string name) => Color.Default;
+            public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
+            public void OpenUriAction(Uri uri) => global::Android.Util.Log.Info("Device", "open " + uri);
+            public void QuitApplication() { }
+            public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest(Size.Zero);
+
+            public string GetMD5Hash(string input)
+            {
+                using (var md5 = MD5.Create()) return string.Concat(md5.ComputeHash(Encoding.UTF8.GetBytes(input)).Select(b => b.ToString("x2")));
+            }
+
+            public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes)
+            {
+                switch (size)
+                {
+                    case NamedSize.Micro: return 10;
+                    case NamedSize.Medium: return 17;
+                    case NamedSize.Large: return 22;
+                    case NamedSize.Body: return 16;
+                    case NamedSize.Caption: return 12;
+                    case NamedSize.Title: return 24;
+                    case NamedSize.Subtitle: return 16;
+                    case NamedSize.Header: return 96;
+                    default: return 14;
+                }
+            }
+
+            public async Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken)
+            {
+                var response = await new HttpClient().GetAsync(uri, cancellationToken);
+                return response.IsSuccessStatusCode ? await response.Content.ReadAsStreamAsync() : null;
+            }
+
+            /// <summary>Android's Handler.postDelayed: the callback runs on the main thread, then again after the interval while it returns true.</summary>
+            public void StartTimer(TimeSpan interval, Func<bool> callback) =>
+                Task.Delay(interval).ContinueWith(_ => Instrumentation.Post(() => { if (callback()) StartTimer(interval, callback); }));
+        }
+
+        /// <summary>Frames every 16 ms on the main thread while animations run.</summary>
+        sealed class HeadlessTicker : Ticker
+        {
+            Timer timer;
+            int pending;
+            protected override void EnableTimer() => timer = new Timer(_ => { if (Interlocked.Exchange(ref pending, 1) == 0) Instrumentation.Post(() => { pending = 0; SendSignals(-1); }); }, null, 16, 16);
+            protected override void DisableTimer() { timer?.Dispose(); timer = null; }
+        }
+
+        sealed class HeadlessDeviceInfo : DeviceInfo
+        {
+            readonly global::Android.Util.DisplayMetrics metrics;
+            public HeadlessDeviceInfo(global::Android.Util.DisplayMetrics metrics) { this.metrics = metrics; CurrentOrientation = DeviceOrientation.Portrait; }
+            public override Size PixelScreenSize => new Size(metrics.WidthPixels, metrics.HeightPixels);
+            public override Size ScaledScreenSize => new Size(metrics.WidthPixels / metrics.Density, metrics.HeightPixels / metrics.Density);
+            public override double ScalingFactor => metrics.Density;
+        }
+
+        sealed class HeadlessResources : ISystemResourcesProvider
+        {
+            public IResourceDictionary GetSystemResources() => new ResourceDictionary();
+        }
+    }
+}
+
+namespace Xamarin.Forms.Platform.Android
+{
+    public class FormsAppCompatActivity : global::Android.Support.V7.App.AppCompatActivity
+    {
+        Application application;
+        bool started;
+
+        /// <summary>Shows the app's pages on the headless platform; see Platform.</summary>
+        protected void LoadApplication(Application app)
+        {
+            application = app ?? throw new ArgumentNullException(nameof(app));
+            Application.SetCurrentApplication(app);
+            Platform.Load(this, app);
+        }
+
+        protected override void OnStart()
+        {
+            base.OnStart();
+            if (application == null) return;
+            if (started) application.SendResume(); else application.SendStart();
+            started = true;
+        }
+
+        protected override void OnStop()
+        {
+            base.OnStop();
+            application?.SendSleep();
+        }
+
+        public override void OnBackPressed()
+        {
+            if (!Platform.SendBackButtonPressed()) base.OnBackPressed();
+        }
+    }
+
+    /// <summary>
+    /// Plays the part of Xamarin.Forms' Android platform: follows Application.MainPage, the modal stack and the CurrentPage of
+    /// navigation and tabbed pages, sends Appearing/Disappearing to the pages shown/hidden, and creates through the Registrar a
+    /// renderer for each element of the shown pages that has one registered.
+    /// </summary>
+    public static class Platform
+    {
+        static readonly ConditionalWeakTable<VisualElement, IVisualElementRenderer> renderers = new ConditionalWeakTable<VisualElement, IVisualElementRenderer>();
+        static Context context;
+        static Application app;
+        static Page root;
+        static List<Page> shown = new List<Page>();
+        static bool refreshing, again;
+
+        /// <summary>The renderer created for the element, or null.</summary>
+        public static IVisualElementRenderer GetRenderer(VisualElement element) => element != null && renderers.TryGetValue(element, out var r) ? r : null;
+
+        /// <summary>The innermost page shown (the top modal page, or MainPage, through the CurrentPage of its containers).</summary>
+        public static Page CurrentPage => shown.LastOrDefault();
+
+        internal static void Load(Context activity, Application application)
+        {
+            if (app != null)
+            {
+                app.PropertyChanging -= OnPropertyChanging; app.PropertyChanged -= OnPropertyChanged;
+                app.ModalPushed -= OnModal; app.ModalPopping -= OnModalPopping; app.ModalPopped -= OnModal;
+            }
+            context = activity;
+            app = application;
+            app.PropertyChanging += OnPropertyChanging;
+            app.PropertyChanged += OnPropertyChanged;
+            app.ModalPushed += OnModal;
+            app.ModalPopping += OnModalPopping;
+            app.ModalPopped += OnModal;
+            Refresh();
+        }
+
+        internal static bool SendBackButtonPressed()
+        {
+            var modal = app?.NavigationProxy.ModalStack;
+            var top = modal?.Count > 0 ? modal[modal.Count - 1] : app?.MainPage;
+            if (top == null) return false;
+            if (top.SendBackButtonPressed()) return true;
+            if (modal.Count == 0) return false;
+            app.NavigationProxy.PopModalAsync();
+            return true;
+        }
+
+        static void OnPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == nameof(Application.MainPage) || e.PropertyName == nameof(NavigationPage.CurrentPage)) Refresh();
+        }
+
+        static void OnModal(object sender, EventArgs e) => Refresh();
+
+        // Pages leaving are told while still in the app (Xamarin.Forms unparents them before the change is seen).
+        static void Hide(IEnumerable<Page> pages) { foreach (var p in pages.Reverse().ToList()) p.SendDisappearing(); }
+        static void OnModalPopping(object sender, ModalPoppingEventArgs e) { if (shown.FirstOrDefault() == e.Modal) Hide(shown); }
+        static void OnPop(object sender, NavigationRequestedEventArgs e) => Hide(shown.SkipWhile(p => p != e.Page));
+        static void OnPopToRoot(object sender, NavigationRequestedEventArgs e) => Hide(shown.SkipWhile(p => p != sender).Skip(1));
+
+        static void OnPropertyChanging(object sender, Xamarin.Forms.PropertyChangingEventArgs e)
+        {
+            if (e.PropertyName == nameof(Application.MainPage) && app.NavigationProxy.ModalStack.Count == 0) Hide(shown);
+        }
+
+        static void Watch(Page page, bool on)
+        {
+            var nav = page as INavigationPageController;
+            if (on) { page.PropertyChanged += OnPropertyChanged; if (nav != null) { nav.PopRequested += OnPop; nav.PopToRootRequested += OnPopToRoot; } }
+            else { page.PropertyChanged -= OnPropertyChanged; if (nav != null) { nav.PopRequested -= OnPop; nav.PopToRootRequested -= OnPopToRoot; } }
+        }
+        static void OnDescendantAdded(object sender, ElementEventArgs e) => Refresh();
+
+        static void OnDescendantRemoved(object sender, ElementEventArgs e)
+        {
+            foreach (var element in new[] { e.Element }.Concat(e.Element.Descendants()).OfType<VisualElement>())
+                GetRenderer(element)?.View.DispatchAttached(false);
+        }
+
+        static void Refresh()
+        {
+            if (!Instrumentation.IsMainThread) { Instrumentation.Post(Refresh); return; }
+            if (refreshing) { again = true; return; }
+            refreshing = true;
+            try
+            {
+                do { again = false; Show(); } while (again);
+            }
+            finally { refreshing = false; }
+        }
+
+        static void Show()
+        {
+            var modal = app.NavigationProxy.ModalStack;
+            var top = modal.Count > 0 ? modal[modal.Count - 1] : app.MainPage;
+            var chain = new List<Page>();
+            for (var p = top; p != null; p = (p as IPageContainer<Page>)?.CurrentPage) chain.Add(p);
+            if (root != top)
+            {
+                if (root != null) { root.DescendantAdded -= OnDescendantAdded; root.DescendantRemoved -= OnDescendantRemoved; }
+                root = top;
+                if (root != null) { root.DescendantAdded += OnDescendantAdded; root.DescendantRemoved += OnDescendantRemoved; }
+            }
+            var old = shown;
+            shown = chain;
+            foreach (var p in old.Except(chain).Reverse()) { Watch(p, false); p.SendDisappearing(); }
+            if (top != null) CreateRenderers(top);
+            foreach (var p in chain.Except(old)) { Watch(p, true); p.SendAppearing(); }
+        }
+
+        static void CreateRenderers(Element element)
+        {
+            if (element is VisualElement view)
+            {
+                var renderer = GetRenderer(view);
+                if (renderer == null && (renderer = Registrar.Registered.GetHandlerForObject<IVisualElementRenderer>(view, context)) != null)
+                {
+                    renderers.Add(view, renderer);
+                    renderer.SetElement(view);
+                }
+                renderer?.View.DispatchAttached(true);
+            }
+            foreach (var child in ((IElementController)element).LogicalChildren)
+                if (!(child is Page) || shown.Contains(child)) CreateRenderers(child);
+        }
+    }
+}

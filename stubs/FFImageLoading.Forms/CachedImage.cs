@@ -1,0 +1,17 @@
+// Stands in for FFImageLoading.Forms' CachedImage: a plain Xamarin.Forms image (no cache here).
+using Xamarin.Forms;
+
+namespace FFImageLoading.Forms
+{
+    public class CachedImage : Image
+    {
+        public static readonly BindableProperty DownsampleToViewSizeProperty =
+            BindableProperty.Create(nameof(DownsampleToViewSize), typeof(bool), typeof(CachedImage), false);
+
+        public bool DownsampleToViewSize
+        {
+            get => (bool)GetValue(DownsampleToViewSizeProperty);
+            set => SetValue(DownsampleToViewSizeProperty, value);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+// Stands in for modernhttpclient's NativeMessageHandler: the plain .NET handler.
+using System.Net.Http;
+
+namespace ModernHttpClient
+{
+    public class NativeMessageHandler : HttpClientHandler
+    {
+    }
+}
