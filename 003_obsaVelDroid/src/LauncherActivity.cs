@@ -6,10 +6,9 @@ using Android.OS;
 namespace obsaVel.Droid
 {
     /// <summary>
-    /// Starts a back stack of MainActivity and LoadFragment, then closes itself so it is not left
-    /// on the stack.
+    /// Starts MainActivity, then closes itself so it is not left on the stack.
     /// </summary>
-    [Activity(ParentActivity = typeof(MainActivity), ScreenOrientation = ScreenOrientation.Portrait)]
+    [Activity(MainLauncher = true, ParentActivity = typeof(MainActivity), ScreenOrientation = ScreenOrientation.Portrait)]
     public class LauncherActivity : Android.Support.V7.App.AppCompatActivity
     {
         protected override void OnCreate(Bundle savedInstanceState)
@@ -19,7 +18,6 @@ namespace obsaVel.Droid
             TaskStackBuilder
             .Create(this)
             .AddNextIntent(new Intent(this, typeof(MainActivity)))
-            .AddNextIntent(new Intent(this, typeof(LoadFragment)))
             .StartActivities();
 
             Finish();

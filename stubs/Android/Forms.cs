@@ -1,6 +1,7 @@
 // Stands in for Xamarin.Forms.Platform.Android's start-up (Forms.Init, FormsAppCompatActivity, ExportRenderer, Platform): a headless platform on the stand-in's main thread that shows pages and creates the registered renderers.
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
@@ -38,6 +39,7 @@ namespace Xamarin.Forms
             Device.SetIdiom(TargetIdiom.Phone);
             DependencyService.Register<ISystemResourcesProvider, HeadlessResources>();
             Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
+            Platform.Android.Platform.AnswerAlerts();
             IsInitialized = true;
         }
 
@@ -148,6 +150,15 @@ namespace Xamarin.Forms.Platform.Android
         }
     }
 
+    public sealed class Alert
+    {
+        internal Alert(string title, string message, IEnumerable<string> buttons) { Title = title; Message = message; Buttons = buttons.Where(b => b != null).ToList(); }
+        public string Title { get; }
+        public string Message { get; }
+        public IReadOnlyList<string> Buttons { get; }
+        public override string ToString() => $"{Title}: {Message} [{string.Join(" | ", Buttons)}]";
+    }
+
     /// <summary>
     /// Plays the part of Xamarin.Forms' Android platform: follows Application.MainPage, the modal stack and the CurrentPage of
     /// navigation and tabbed pages, sends Appearing/Disappearing to the pages shown/hidden, and creates through the Registrar a
@@ -167,6 +178,24 @@ namespace Xamarin.Forms.Platform.Android
 
         /// <summary>The innermost page shown (the top modal page, or MainPage, through the CurrentPage of its containers).</summary>
         public static Page CurrentPage => shown.LastOrDefault();
+
+        /// <summary>The alerts and action sheets shown, oldest first (added on the main thread).</summary>
+        public static ObservableCollection<Alert> Alerts { get; } = new ObservableCollection<Alert>();
+
+        /// <summary>The user reads each alert and presses its accept button, or cancel when it has none (an action sheet: cancel).</summary>
+        internal static void AnswerAlerts()
+        {
+            MessagingCenter.Subscribe<Page, AlertArguments>(Alerts, Page.AlertSignalName, (page, a) =>
+            {
+                Alerts.Add(new Alert(a.Title, a.Message, new[] { a.Accept, a.Cancel }));
+                Instrumentation.Post(() => a.SetResult(a.Accept != null));
+            });
+            MessagingCenter.Subscribe<Page, ActionSheetArguments>(Alerts, Page.ActionSheetSignalName, (page, a) =>
+            {
+                Alerts.Add(new Alert(a.Title, null, new[] { a.Destruction }.Concat(a.Buttons).Append(a.Cancel)));
+                Instrumentation.Post(() => a.SetResult(a.Cancel));
+            });
+        }
 
         internal static void Load(Context activity, Application application)
         {
@@ -256,7 +285,8 @@ namespace Xamarin.Forms.Platform.Android
             shown = chain;
             foreach (var p in old.Except(chain).Reverse()) { Watch(p, false); p.SendDisappearing(); }
             if (top != null) CreateRenderers(top);
-            foreach (var p in chain.Except(old)) { Watch(p, true); p.SendAppearing(); }
+            // A page with a platform (a renderer in Xamarin.Forms) sends its pending and new alerts.
+            foreach (var p in chain.Except(old)) { Watch(p, true); p.IsPlatformEnabled = true; p.SendAppearing(); }
         }
 
         static void CreateRenderers(Element element)

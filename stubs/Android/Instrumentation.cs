@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -32,7 +33,12 @@ namespace Android.App
         public static Activity CurrentActivity { get { lock (stack) return stack.LastOrDefault(); } }
 
         /// <summary>Starts the activity type as a new task (OnCreate, OnStart, OnResume on the main thread); completes once it has resumed.</summary>
-        public static Task<Activity> Launch(Type activityType) => RunOnMainThread(() => Task.FromResult(Push(new Intent(null, activityType), true)));
+        public static Task<Activity> Launch(Type activityType)
+        {
+            // An installed app's files folder exists; .NET on Linux maps it (Personal) to $HOME/Documents and answers "" while that is missing.
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.DoNotVerify));
+            return RunOnMainThread(() => Task.FromResult(Push(new Intent(null, activityType), true)));
+        }
 
         public static Task RunOnMainThread(Func<Task> work) => RunOnMainThread(async () => { await work(); return true; });
 
