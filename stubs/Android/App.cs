@@ -32,6 +32,7 @@ namespace Android.Net
         readonly string text;
         Uri(string text) { this.text = text; }
         public static Uri Parse(string text) => new Uri(text);
+        public string Scheme => text.IndexOf(':') > 0 ? text.Substring(0, text.IndexOf(':')) : null;
         public override string ToString() => text;
     }
 }
@@ -134,13 +135,16 @@ namespace Android.Content
     public class ComponentName : Java.Lang.Object
     {
         public ComponentName(Type type) { Type = type; }
+        internal ComponentName(string className) { this.className = className; }
+        readonly string className;
         internal Type Type { get; }
-        public string ClassName => Type.FullName;
+        public string ClassName => Type?.FullName ?? className;
     }
 
     public class Intent : Java.Lang.Object
     {
         public const string ActionSendto = "android.intent.action.SENDTO";
+        public const string ActionView = "android.intent.action.VIEW";
         readonly Dictionary<string, string> extras = new Dictionary<string, string>();
 
         public Intent(string action) { Action = action; }
@@ -153,8 +157,9 @@ namespace Android.Content
         public Intent PutExtra(string name, string value) { extras[name] = value; return this; }
         public string GetStringExtra(string name) => extras.TryGetValue(name, out var v) ? v : null;
 
-        /// <summary>Only the app's own activities are installed on the stand-in device.</summary>
-        public ComponentName ResolveActivity(PackageManager pm) => Component != null && typeof(App.Activity).IsAssignableFrom(Component.Type) ? Component : null;
+        /// <summary>The stand-in device has the app's own activities and, for the schemes in Instrumentation.OtherApps, another app's.</summary>
+        public ComponentName ResolveActivity(PackageManager pm) => Component != null ? (typeof(App.Activity).IsAssignableFrom(Component.Type) ? Component : null)
+            : Data?.Scheme != null && App.Instrumentation.OtherApps.Contains(Data.Scheme) ? new ComponentName(Data.Scheme + " app") : null;
     }
 
     public class Context : Java.Lang.Object
@@ -170,7 +175,7 @@ namespace Android.Content
 
         public virtual Java.Lang.Object GetSystemService(string name) => name == InputMethodService ? new Views.InputMethods.InputMethodManager() : null;
 
-        /// <summary>Starts the intent's activity on the main thread after the current work; throws ActivityNotFoundException when no activity of the app handles it.</summary>
+        /// <summary>Starts the intent's activity on the main thread after the current work; throws ActivityNotFoundException when no activity on the device handles it.</summary>
         public virtual void StartActivity(Intent intent) => App.Instrumentation.Start(new[] { intent });
     }
 

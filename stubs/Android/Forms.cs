@@ -53,8 +53,8 @@ namespace Xamarin.Forms
             public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
             public string GetHash(string input) => GetMD5Hash(input);
             public Color GetNamedColor(string name) => Color.Default;
-            public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
-            public void OpenUriAction(Uri uri) => global::Android.Util.Log.Info("Device", "open " + uri);
+            public IIsolatedStorageFile GetUserStoreForApplication() => new HeadlessStore();
+            public void OpenUriAction(Uri uri) => Instrumentation.Start(new[] { new Intent(Intent.ActionView).SetData(global::Android.Net.Uri.Parse(uri.AbsoluteUri)) });
             public void QuitApplication() { }
             public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest(Size.Zero);
 
@@ -106,6 +106,18 @@ namespace Xamarin.Forms
             public override Size PixelScreenSize => new Size(metrics.WidthPixels, metrics.HeightPixels);
             public override Size ScaledScreenSize => new Size(metrics.WidthPixels / metrics.Density, metrics.HeightPixels / metrics.Density);
             public override double ScalingFactor => metrics.Density;
+        }
+
+        /// <summary>The app's isolated storage (Xamarin.Forms caches downloaded images there): a folder in the app's files folder.</summary>
+        sealed class HeadlessStore : IIsolatedStorageFile
+        {
+            static string Full(string path) => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.DoNotVerify), ".isolated-storage", path);
+            public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Full(path)));
+            public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+            public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+            public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) => Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
         }
 
         sealed class HeadlessResources : ISystemResourcesProvider
@@ -227,7 +239,9 @@ namespace Xamarin.Forms.Platform.Android
 
         static void OnPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == nameof(Application.MainPage) || e.PropertyName == nameof(NavigationPage.CurrentPage)) Refresh();
+            if (e.PropertyName == nameof(Application.MainPage)) Refresh();
+            // Android switches a container's page in a fragment transaction, which runs after the current work.
+            else if (e.PropertyName == nameof(NavigationPage.CurrentPage)) Instrumentation.Post(Refresh);
         }
 
         static void OnModal(object sender, EventArgs e) => Refresh();

@@ -29,6 +29,12 @@ namespace Android.App
         /// <summary>Exceptions thrown by work on the main thread that no caller awaited (Android would crash with them).</summary>
         public static ConcurrentQueue<Exception> Errors { get; } = new ConcurrentQueue<Exception>();
 
+        /// <summary>The URI schemes that other apps on the device handle (a browser, a mail app).</summary>
+        public static ISet<string> OtherApps { get; } = new HashSet<string> { "http", "https", "mailto" };
+
+        /// <summary>Every intent started (the app's activities and other apps' views, mails, ...), oldest first.</summary>
+        public static ConcurrentQueue<Intent> Started { get; } = new ConcurrentQueue<Intent>();
+
         /// <summary>The activity on top of the stack, or null.</summary>
         public static Activity CurrentActivity { get { lock (stack) return stack.LastOrDefault(); } }
 
@@ -83,7 +89,8 @@ namespace Android.App
             foreach (var intent in intents)
                 if (intent.ResolveActivity(null) == null)
                     throw new ActivityNotFoundException($"No Activity found to handle {intent.Component?.ClassName ?? intent.Action}");
-            var copy = intents.ToList();
+            foreach (var intent in intents) Started.Enqueue(intent);
+            var copy = intents.Where(i => i.Component != null).ToList();
             Post(() => { for (int i = 0; i < copy.Count; i++) Push(copy[i], i == copy.Count - 1); });
         }
 

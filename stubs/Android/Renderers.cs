@@ -5,6 +5,8 @@ using Android.Content;
 using Android.Widget;
 using AView = Android.Views.View;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.WebView), typeof(Xamarin.Forms.Platform.Android.WebViewRenderer))]
+
 namespace Xamarin.Forms.Platform.Android
 {
     public interface IVisualElementRenderer : IRegisterable, IDisposable
@@ -130,6 +132,45 @@ namespace Xamarin.Forms.Platform.Android
         {
             base.OnElementPropertyChanged(sender, e);
             if (e.PropertyName == Switch.IsToggledProperty.PropertyName) Control.Checked = Element.IsToggled;
+        }
+    }
+
+    /// <summary>Loads the element's source into the native web view; each page asked for (source or followed link) is offered to Navigating, which may cancel it, and a loaded one is reported by Navigated.</summary>
+    public class WebViewRenderer : ViewRenderer<WebView, global::Android.Webkit.WebView>, IWebViewDelegate
+    {
+        public WebViewRenderer(Context context) : base(context) { }
+
+        protected override void OnElementChanged(ElementChangedEventArgs<WebView> e)
+        {
+            base.OnElementChanged(e);
+            if (e.NewElement == null) return;
+            if (Control == null) { SetNativeControl(new global::Android.Webkit.WebView(Context)); Control.SetWebViewClient(new Client(this)); }
+            e.NewElement.Source?.Load(this);
+        }
+
+        protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            base.OnElementPropertyChanged(sender, e);
+            if (e.PropertyName == WebView.SourceProperty.PropertyName) Element.Source?.Load(this);
+        }
+
+        public void LoadUrl(string url) { if (!Cancelled(url)) Control.LoadUrl(url); }
+        public void LoadHtml(string html, string baseUrl) { }
+
+        bool Cancelled(string url)
+        {
+            var args = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, new UrlWebViewSource { Url = url }, url);
+            ((IWebViewController)Element).SendNavigating(args);
+            return args.Cancel;
+        }
+
+        sealed class Client : global::Android.Webkit.WebViewClient
+        {
+            readonly WebViewRenderer renderer;
+            public Client(WebViewRenderer renderer) { this.renderer = renderer; }
+            public override bool ShouldOverrideUrlLoading(global::Android.Webkit.WebView view, string url) => renderer.Cancelled(url);
+            public override void OnPageFinished(global::Android.Webkit.WebView view, string url) => ((IWebViewController)renderer.Element)
+                .SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, new UrlWebViewSource { Url = url }, url, WebNavigationResult.Success));
         }
     }
 }

@@ -364,16 +364,24 @@ namespace Android.Webkit
         public bool JavaScriptEnabled { get; set; }
     }
 
-    public class WebViewClient : Java.Lang.Object { }
+    public class WebViewClient : Java.Lang.Object
+    {
+        public virtual bool ShouldOverrideUrlLoading(WebView view, string url) => false;
+        public virtual void OnPageFinished(WebView view, string url) { }
+    }
 
+    /// <summary>Shows no page: it keeps the URL it loads and tells its client the page has finished.</summary>
     public class WebView : Views.View
     {
         public WebView(Context context) : base(context) { }
         public WebSettings Settings { get; } = new WebSettings();
         public string Url { get; private set; }
         public WebViewClient WebViewClient { get; private set; }
-        public void LoadUrl(string url) => Url = url;
+        public void LoadUrl(string url) { Url = url; WebViewClient?.OnPageFinished(this, url); }
         public void SetWebViewClient(WebViewClient client) => WebViewClient = client;
+
+        /// <summary>The user follows a link on the page: the client may take it, else the view loads it.</summary>
+        public void ClickLink(string url) { if (WebViewClient?.ShouldOverrideUrlLoading(this, url) != true) LoadUrl(url); }
     }
 }
 

@@ -22,7 +22,14 @@ namespace Plugin.Connectivity
 {
     public static class CrossConnectivity
     {
-        public static IConnectivity Current { get; } = new MachineConnectivity();
+        public static IConnectivity Current => MachineConnectivity.Instance;
+
+        /// <summary>The device's airplane-mode switch (for tests; nothing in the app touches it): while on there is no connection; flipping it raises ConnectivityChanged.</summary>
+        public static bool AirplaneMode
+        {
+            get => MachineConnectivity.Instance.Airplane;
+            set { if (AirplaneMode != value) { MachineConnectivity.Instance.Airplane = value; MachineConnectivity.Instance.Raise(); } }
+        }
     }
 
     /// <summary>
@@ -31,9 +38,11 @@ namespace Plugin.Connectivity
     /// </summary>
     sealed class MachineConnectivity : IConnectivity
     {
+        internal static readonly MachineConnectivity Instance = new MachineConnectivity();
         EventHandler<ConnectivityChangedEventArgs> _changed;
+        internal bool Airplane;
 
-        public bool IsConnected => NetworkInterface.GetIsNetworkAvailable();
+        public bool IsConnected => !Airplane && NetworkInterface.GetIsNetworkAvailable();
 
         public event EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged
         {
@@ -51,7 +60,8 @@ namespace Plugin.Connectivity
             }
         }
 
-        void OnAvailabilityChanged(object sender, NetworkAvailabilityEventArgs e) =>
-            _changed?.Invoke(this, new ConnectivityChangedEventArgs { IsConnected = e.IsAvailable });
+        void OnAvailabilityChanged(object sender, NetworkAvailabilityEventArgs e) => Raise();
+
+        internal void Raise() => _changed?.Invoke(this, new ConnectivityChangedEventArgs { IsConnected = IsConnected });
     }
 }

@@ -1,4 +1,5 @@
 // Stands in for the SIMO, CMA and AEMET hosts: an HTTP server on 127.0.0.1 that routes each request to its API.
+using System.Collections.Concurrent;
 using System.Collections.Specialized;
 using System.Net;
 using System.Net.Sockets;
@@ -38,6 +39,8 @@ namespace SeaData
         readonly Aemet _aemet;
 
         public string BaseUrl { get; }
+        // The path and query of each request received, oldest first.
+        public ConcurrentQueue<string> Requests { get; } = new ConcurrentQueue<string>();
         public string SimoBaseUrl => BaseUrl + "/simo";
         public string CmaBaseUrl => BaseUrl + "/cma2";
         public string AemetBaseUrl => BaseUrl + "/opendata";
@@ -101,6 +104,7 @@ namespace SeaData
         void Answer(HttpListenerContext context)
         {
             Reply reply;
+            Requests.Enqueue(context.Request.Url.PathAndQuery);
             try
             {
                 reply = Route(context.Request.Url.AbsolutePath.Trim('/').Split('/'), context.Request.QueryString);

@@ -86,42 +86,42 @@ namespace obsaVel.ViewModels
                 {
                     Index = 0,
                     MapUrl = _isEnglish
-                        ? "https://portus.puertos.es/#/predictionWidget?optionId=pred_oleaje_atl&var=WAVE&modelo=portus&zoom=4&lat=38.55151690560038&lon=-3.0908064687500004&vec=true&theme=obsaVel&isMobile=true&aux=true, &locale=en"
+                        ? "https://portus.puertos.es/#/predictionWidget?optionId=pred_oleaje_atl&var=WAVE&modelo=portus&zoom=4&lat=38.55151690560038&lon=-3.0908064687500004&vec=true&theme=obsaVel&isMobile=true&aux=true&locale=en"
                         : "https://portus.puertos.es/#/predictionWidget?optionId=pred_oleaje_atl&var=WAVE&modelo=portus&zoom=4&lat=38.55151690560038&lon=-3.0908064687500004&vec=true&theme=obsaVel&isMobile=true&aux=true"
                 },
                 new MapSelectableItems(this["mediterraneanWaves"]) // Waves mediterranean
                 {
                     Index = 1,
                     MapUrl = _isEnglish
-                        ? "https://portus.puertos.es/#/predictionWidget?optionId=pred_oleaje_med&var=WAVE&modelo=portus&zoom=4&lat=38.55151690560038&lon=-3.0908064687500004&vec=true&theme=obsaVel&isMobile=true&aux=true, &locale=en"
+                        ? "https://portus.puertos.es/#/predictionWidget?optionId=pred_oleaje_med&var=WAVE&modelo=portus&zoom=4&lat=38.55151690560038&lon=-3.0908064687500004&vec=true&theme=obsaVel&isMobile=true&aux=true&locale=en"
                         : "https://portus.puertos.es/#/predictionWidget?optionId=pred_oleaje_med&var=WAVE&modelo=portus&zoom=4&lat=38.55151690560038&lon=-3.0908064687500004&vec=true&theme=obsaVel&isMobile=true&aux=true"
                 },
                 new MapSelectableItems(this["wind"]) //Wind
                 {
                     Index = 2,
                     MapUrl = _isEnglish
-                        ? "https://portus.puertos.es/#/predictionWidget?optionId=pred_viento&var=WIND&modelo=portus&zoom=4&lat=38.55151690560038&lon=-3.0908064687500004&vec=true&theme=obsaVel&isMobile=true&aux=true, &locale=en"
+                        ? "https://portus.puertos.es/#/predictionWidget?optionId=pred_viento&var=WIND&modelo=portus&zoom=4&lat=38.55151690560038&lon=-3.0908064687500004&vec=true&theme=obsaVel&isMobile=true&aux=true&locale=en"
                         : "https://portus.puertos.es/#/predictionWidget?optionId=pred_viento&var=WIND&modelo=portus&zoom=4&lat=38.55151690560038&lon=-3.0908064687500004&vec=true&theme=obsaVel&isMobile=true&aux=true"
                 },
                 new MapSelectableItems(this["flowings"]) //Flowings
                 {
                     Index = 3,
                     MapUrl = _isEnglish
-                        ? "https://portus.puertos.es/#/predictionWidget?optionId=pred_corrientes&var=CURRENTS&modelo=portus&zoom=4&lat=38.55151690560038&lon=-3.0908064687500004&vec=true&theme=obsaVel&isMobile=true&aux=true, &locale=en"
+                        ? "https://portus.puertos.es/#/predictionWidget?optionId=pred_corrientes&var=CURRENTS&modelo=portus&zoom=4&lat=38.55151690560038&lon=-3.0908064687500004&vec=true&theme=obsaVel&isMobile=true&aux=true&locale=en"
                         : "https://portus.puertos.es/#/predictionWidget?optionId=pred_corrientes&var=CURRENTS&modelo=portus&zoom=4&lat=38.55151690560038&lon=-3.0908064687500004&vec=true&theme=obsaVel&isMobile=true&aux=true"
                 },
                 new MapSelectableItems(this["waterTemperature"]) // Water temperatures
                 {
                     Index = 4,
                     MapUrl = _isEnglish
-                        ? "https://portus.puertos.es/#/predictionWidget?optionId=pred_temperatura&var=WATER_TEMP&modelo=portus&zoom=4&lat=38.55151690560038&lon=-3.0908064687500004&vec=true&theme=obsaVel&isMobile=true&aux=true, &locale=en"
+                        ? "https://portus.puertos.es/#/predictionWidget?optionId=pred_temperatura&var=WATER_TEMP&modelo=portus&zoom=4&lat=38.55151690560038&lon=-3.0908064687500004&vec=true&theme=obsaVel&isMobile=true&aux=true&locale=en"
                         : "https://portus.puertos.es/#/predictionWidget?optionId=pred_temperatura&var=WATER_TEMP&modelo=portus&zoom=4&lat=38.55151690560038&lon=-3.0908064687500004&vec=true&theme=obsaVel&isMobile=true&aux=true"
                 },
                 new MapSelectableItems(this["salinity"]) // Salinity
                 {
                     Index = 5,
                     MapUrl = _isEnglish
-                        ? "https://portus.puertos.es/#/predictionWidget?optionId=pred_salinidad&var=SALINITY&modelo=portus&zoom=4&lat=38.55151690560038&lon=-3.0908064687500004&vec=true&theme=obsaVel&isMobile=true&aux=true, &locale=en"
+                        ? "https://portus.puertos.es/#/predictionWidget?optionId=pred_salinidad&var=SALINITY&modelo=portus&zoom=4&lat=38.55151690560038&lon=-3.0908064687500004&vec=true&theme=obsaVel&isMobile=true&aux=true&locale=en"
                         : "https://portus.puertos.es/#/predictionWidget?optionId=pred_salinidad&var=SALINITY&modelo=portus&zoom=4&lat=38.55151690560038&lon=-3.0908064687500004&vec=true&theme=obsaVel&isMobile=true&aux=true"
                 },
             };

@@ -97,13 +97,12 @@ namespace obsaVel.Views
                         }
 
                         // In list mode the map, the region buttons and the position button are all
-                        // hidden. UserPosition visibility is also bound to UserLocationStatus, so
-                        // whichever update runs last decides whether it shows.
+                        // hidden; back on the map the position button shows only with a position.
                         Mapa.IsVisible = !list;
                         Peninsula.IsVisible = !list;
                         Baleares.IsVisible = !list;
                         Canarias.IsVisible = !list;
-                        UserPosition.IsVisible = !list;
+                        UserPosition.IsVisible = !list && ViewModel.UserLocationStatus != PlacesViewModel.LocationStatus.NotAvailable;
                         ItemsList.IsVisible = list;
 
                     }).DisposeWith(disposables);
