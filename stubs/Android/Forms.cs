@@ -56,7 +56,22 @@ namespace Xamarin.Forms
             public IIsolatedStorageFile GetUserStoreForApplication() => new HeadlessStore();
             public void OpenUriAction(Uri uri) => Instrumentation.Start(new[] { new Intent(Intent.ActionView).SetData(global::Android.Net.Uri.Parse(uri.AbsoluteUri)) });
             public void QuitApplication() { }
-            public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest(Size.Zero);
+
+            /// <summary>
+            /// Stands in for the device's measuring: text 0.55 em a character, wrapped to the width, 1.2 em a line; anything else
+            /// (images, web views) 24 a side, Forms then applying the size requests. In whole pixels, as a device measures, so a view
+            /// sizing its content from its own size (PredictionImageView) settles instead of shrinking and re-laying out for ever.
+            /// </summary>
+            public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint)
+            {
+                var text = view is Label label ? label.FormattedText?.ToString() ?? label.Text : (view as Button)?.Text ?? (view as Entry)?.Text;
+                if (text == null) return new SizeRequest(new Size(24, 24));
+                var em = (double)(view.GetType().GetProperty("FontSize")?.GetValue(view) ?? 14.0);
+                var widths = text.Split('\n').Select(line => line.Length * em * 0.55).ToList();
+                var lines = widths.Sum(w => Math.Max(1, Math.Ceiling(w / Math.Max(widthConstraint, em))));
+                double px = Device.Info.ScalingFactor;
+                return new SizeRequest(new Size(Math.Ceiling(Math.Min(widths.Max(), widthConstraint) * px) / px, Math.Ceiling(lines * em * 1.2 * px) / px));
+            }
 
             public string GetMD5Hash(string input)
             {
@@ -174,7 +189,8 @@ namespace Xamarin.Forms.Platform.Android
     /// <summary>
     /// Plays the part of Xamarin.Forms' Android platform: follows Application.MainPage, the modal stack and the CurrentPage of
     /// navigation and tabbed pages, sends Appearing/Disappearing to the pages shown/hidden, and creates through the Registrar a
-    /// renderer for each element of the shown pages that has one registered.
+    /// renderer for each element of the shown pages that has one registered. The shown page and the popups above it
+    /// (pages parented to the application) are laid out at the screen's size after each change, as Android's layout pass does.
     /// </summary>
     public static class Platform
     {
@@ -183,7 +199,8 @@ namespace Xamarin.Forms.Platform.Android
         static Application app;
         static Page root;
         static List<Page> shown = new List<Page>();
-        static bool refreshing, again;
+        static readonly List<Page> popups = new List<Page>();
+        static bool refreshing, again, layoutPosted;
 
         /// <summary>The renderer created for the element, or null.</summary>
         public static IVisualElementRenderer GetRenderer(VisualElement element) => element != null && renderers.TryGetValue(element, out var r) ? r : null;
@@ -215,6 +232,7 @@ namespace Xamarin.Forms.Platform.Android
             {
                 app.PropertyChanging -= OnPropertyChanging; app.PropertyChanged -= OnPropertyChanged;
                 app.ModalPushed -= OnModal; app.ModalPopping -= OnModalPopping; app.ModalPopped -= OnModal;
+                app.PageAppearing -= OnPageAppearing; app.PageDisappearing -= OnPageDisappearing;
             }
             context = activity;
             app = application;
@@ -223,6 +241,8 @@ namespace Xamarin.Forms.Platform.Android
             app.ModalPushed += OnModal;
             app.ModalPopping += OnModalPopping;
             app.ModalPopped += OnModal;
+            app.PageAppearing += OnPageAppearing;
+            app.PageDisappearing += OnPageDisappearing;
             Refresh();
         }
 
@@ -265,6 +285,35 @@ namespace Xamarin.Forms.Platform.Android
         }
         static void OnDescendantAdded(object sender, ElementEventArgs e) => Refresh();
 
+        static void Track(Page page, bool on)
+        {
+            if (on) { page.DescendantAdded += OnDescendantAdded; page.DescendantRemoved += OnDescendantRemoved; page.MeasureInvalidated += RequestLayout; }
+            else { page.DescendantAdded -= OnDescendantAdded; page.DescendantRemoved -= OnDescendantRemoved; page.MeasureInvalidated -= RequestLayout; }
+        }
+
+        // A popup: a page shown above the app's pages, parented to the application.
+        static void OnPageAppearing(object sender, Page page)
+        {
+            if (page.Parent != app || page == app.MainPage || app.NavigationProxy.ModalStack.Contains(page) || popups.Contains(page)) return;
+            popups.Add(page);
+            Track(page, true);
+            Refresh();
+        }
+
+        static void OnPageDisappearing(object sender, Page page) { if (popups.Remove(page)) Track(page, false); }
+
+        /// <summary>Android's layout pass, after the current work: once however often asked; pages keep their bounds while the size stays.</summary>
+        static void RequestLayout(object sender = null, EventArgs e = null)
+        {
+            if (layoutPosted) return;
+            layoutPosted = true;
+            Instrumentation.Post(() =>
+            {
+                layoutPosted = false;
+                foreach (var page in new[] { root }.Concat(popups).Where(p => p != null)) page.Layout(new Rectangle(Point.Zero, Device.Info.ScaledScreenSize));
+            });
+        }
+
         static void OnDescendantRemoved(object sender, ElementEventArgs e)
         {
             foreach (var element in new[] { e.Element }.Concat(e.Element.Descendants()).OfType<VisualElement>())
@@ -291,9 +340,9 @@ namespace Xamarin.Forms.Platform.Android
             for (var p = top; p != null; p = (p as IPageContainer<Page>)?.CurrentPage) chain.Add(p);
             if (root != top)
             {
-                if (root != null) { root.DescendantAdded -= OnDescendantAdded; root.DescendantRemoved -= OnDescendantRemoved; }
+                if (root != null) Track(root, false);
                 root = top;
-                if (root != null) { root.DescendantAdded += OnDescendantAdded; root.DescendantRemoved += OnDescendantRemoved; }
+                if (root != null) Track(root, true);
             }
             var old = shown;
             shown = chain;
@@ -301,6 +350,8 @@ namespace Xamarin.Forms.Platform.Android
             if (top != null) CreateRenderers(top);
             // A page with a platform (a renderer in Xamarin.Forms) sends its pending and new alerts.
             foreach (var p in chain.Except(old)) { Watch(p, true); p.IsPlatformEnabled = true; p.SendAppearing(); }
+            foreach (var p in popups) { CreateRenderers(p); p.IsPlatformEnabled = true; }
+            RequestLayout();
         }
 
         static void CreateRenderers(Element element)
@@ -314,6 +365,7 @@ namespace Xamarin.Forms.Platform.Android
                     renderer.SetElement(view);
                 }
                 renderer?.View.DispatchAttached(true);
+                if (!(view is Page)) view.IsPlatformEnabled = true;
             }
             foreach (var child in ((IElementController)element).LogicalChildren)
                 if (!(child is Page) || shown.Contains(child)) CreateRenderers(child);

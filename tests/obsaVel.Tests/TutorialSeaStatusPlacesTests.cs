@@ -242,13 +242,13 @@ namespace obsaVel.Tests
         }
 
         [Fact]
-        public async Task PlacesWithoutAPositionShowNoNearPlaces()
+        public async Task PlacesWithoutAPositionSayTheLocationIsMissing()
         {
             var (app, page) = await StartOnPlaces(null);
             using var _ = app;
             await app.Run(() => Tap(page, "TapList"));
             Assert.Equal(PlacesViewModel.LocationStatus.NotAvailable, await app.Run(() => page.ViewModel.UserLocationStatus));
-            Assert.Equal(new[] { "Lugares cercanos", "No se han encontrado lugares cerca de usted." }, await app.Run(() => Rows(page.FindByName<ListView>("ItemsList")).Skip(2)));
+            Assert.Equal(new[] { "Lugares cercanos", "Su ubicación no está disponible: permita el acceso a la ubicación para ver los lugares cercanos." }, await app.Run(() => Rows(page.FindByName<ListView>("ItemsList")).Skip(2)));
             await app.Run(() => Tap(page, "TapMap"));
             Assert.False(await app.Run(() => page.FindByName<View>("UserPosition").IsVisible || page.FindByName<CustomMap>("Mapa").IsShowingUser));
             Assert.Empty(await app.Alerts());

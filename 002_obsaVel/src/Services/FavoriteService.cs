@@ -79,7 +79,7 @@ namespace obsaVel.Services
             if (wind != null)
             {
                 favorite.WindSpeed = _settingsService.GetPredictionValue(wind.VvMd, "WindSpeed", "KILOMETER_PER_HOUR");
-                favorite.WindDegree = wind.DvMd.DoubleTryParse()?.GetRotatedFixedValue();
+                favorite.WindDegree = wind.DvMd.DoubleTryParse();
             }
 
             var swell = response?.Swell?.FirstOrDefault();

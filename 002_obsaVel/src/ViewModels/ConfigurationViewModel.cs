@@ -169,7 +169,7 @@ namespace obsaVel.ViewModels
                 originalSelectedTideHeight = SelectedTideHeight;
                 SelectedSealLevel = SeaLevelUnitItems.FirstOrDefault(x => x.UnitTag == _sessionManager.GetSeaLevelHeightUnit());
                 originalSelectedSealLevel = SelectedSealLevel;
-                SelectedWindTemperature = SeaTemperatureUnitItems.FirstOrDefault(x => x.UnitTag == _sessionManager.GetWindTemperatureUnit());
+                SelectedWindTemperature = AirTemperatureUnitItems.FirstOrDefault(x => x.UnitTag == _sessionManager.GetWindTemperatureUnit());
                 originalSelectedWindTemperature = SelectedWindTemperature;
                 SelectedSeaTemperature = SeaTemperatureUnitItems.FirstOrDefault(x => x.UnitTag == _sessionManager.GetSeaTemperatureUnit());
                 originalSelectedSeaTemperature = SelectedSeaTemperature;

@@ -99,6 +99,7 @@ namespace obsaVel.ViewModels
             WaveDegree = favoriteItem.WaveDegree;
             WindDegree = favoriteItem.WindDegree;
             SeaHeightAlert = favoriteItem.SeaHeightAlert;
+            EditMode = favoriteItem.EditMode;
             dataUpdated = true;
             lastUpdateTime = DateTime.Now;
 

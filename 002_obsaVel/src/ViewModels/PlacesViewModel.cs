@@ -319,9 +319,9 @@ namespace obsaVel.ViewModels
 
             if (nearItems == null || !nearItems.Any())
             {
-                // Any status other than NotAvailable, including Available with no nearby matches,
-                // shows the no-permission message here.
-                var emptyMessage = locationStatus == LocationStatus.NotAvailable ? NearPlacesEmptyMessage : NearPlacesNoPermissionsMessage;
+                // With a position and no nearby matches the list is empty; without one (denied or
+                // not available) the user is told the location is missing.
+                var emptyMessage = locationStatus == LocationStatus.Available ? NearPlacesEmptyMessage : NearPlacesNoPermissionsMessage;
                 result.Add(emptyMessage);
             }
             else

@@ -108,7 +108,8 @@ namespace obsaVel.ViewModels
 
         /// <summary>
         /// Partial reload after a type change: fetches real-time data without the flag that
-        /// RefreshData passes as true, and predictions. It skips when no live token exists.
+        /// RefreshData passes as true, predictions and their dates. It skips when no live token
+        /// exists.
         /// </summary>
         private async Task ChangePredictionType()
         {
@@ -120,6 +121,7 @@ namespace obsaVel.ViewModels
 
                 RealTime = await _seaStatusManager.RealTime(PredictionType, false, CTS.Token);
                 Predictions = await _seaStatusManager.Predictions(PredictionType, CTS.Token);
+                DateList = await _seaStatusManager.DatesPredictions(PredictionType, CTS.Token);
 
             }
             catch (Exception ex)

@@ -72,9 +72,7 @@ namespace obsaVel.Views
                     v => v, v => (DimUnitSelectableItem)v)
                     .DisposeWith(disposables);
 
-                // The air-temperature selector uses SeaTemperatureUnitItems as its item list, so
-                // it offers the same units as water temperature.
-                this.OneWayBind(ViewModel, vm => vm.SeaTemperatureUnitItems, v => v.WindTemperatureSelector.ItemsSource)
+                this.OneWayBind(ViewModel, vm => vm.AirTemperatureUnitItems, v => v.WindTemperatureSelector.ItemsSource)
                     .DisposeWith(disposables);
                 this.Bind(ViewModel, vm => vm.SelectedWindTemperature, v => v.WindTemperatureSelector.SelectedItem,
                     v => v, v => (DimUnitSelectableItem)v)

@@ -31,7 +31,7 @@ namespace obsaVel.Droid.Renderers
 	{
 		private ClusterManager mClusterManager;
 
-		private int _currentPinsOnMap;
+		private string _currentPinsOnMap;
 
 		private float _initialZoom;
 
@@ -201,17 +201,18 @@ namespace obsaVel.Droid.Renderers
 					return;
 
 				//if pins haven't change return if already there
-				if (mClusterManager?.ClusterMarkerCollection?.Markers?.Count > 0 && pins.Count == _currentPinsOnMap)
+				var pinsOnMap = string.Join(";", pins.Select(p => $"{p?.Label}@{p?.Latitude},{p?.Longitude}"));
+				if (mClusterManager?.ClusterMarkerCollection?.Markers?.Count > 0 && pinsOnMap == _currentPinsOnMap)
 					return;
 
 				NativeMap?.Clear();
 				mClusterManager?.ClearItems();
-				// Null pins and ClosedActivity pins are left out, yet the stored count below uses
+				// Null pins and ClosedActivity pins are left out, yet the stored pins below are
 				// the full list, so the comparison above counts them too.
 				mClusterManager?.AddItems(pins.Where(p => p != null && p.LocationType != LocationType.ClosedActivity).Select(x => new MyClusterItem(x))?.ToList());
 				mClusterManager?.Cluster();
 
-				_currentPinsOnMap = pins.Count;
+				_currentPinsOnMap = pinsOnMap;
 
 				var padding = Context.GetPxFromDp(8);
 				var paddingBottom = Context.GetPxFromDp(48);

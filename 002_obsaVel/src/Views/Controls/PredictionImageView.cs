@@ -40,6 +40,16 @@ namespace obsaVel.Views.Controls
             Refresh();
         }
 
+        /// <summary>
+        /// The icon is square: its side is the requested height, else the requested width, else
+        /// the smaller constraint, so its size never follows its own content.
+        /// </summary>
+        protected override SizeRequest OnMeasure(double widthConstraint, double heightConstraint)
+        {
+            var side = HeightRequest > 0 ? HeightRequest : WidthRequest > 0 ? WidthRequest : System.Math.Min(widthConstraint, heightConstraint);
+            return double.IsInfinity(side) ? base.OnMeasure(widthConstraint, heightConstraint) : new SizeRequest(new Size(side, side));
+        }
+
         protected override void OnSizeAllocated(double width, double height)
         {
             base.OnSizeAllocated(width, height);

@@ -1,0 +1,70 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Android.App;
+using obsaVel.Droid;
+using obsaVel.Droid.Renderers;
+using obsaVel.Models;
+using obsaVel.Views;
+using obsaVel.Views.Controls;
+using Xamarin.Forms;
+using Xunit;
+using Platform = Xamarin.Forms.Platform.Android.Platform;
+
+namespace obsaVel.Tests
+{
+    // Faults of the first commit's views and Android head, each seen through the running app.
+    [Collection("Splat")]
+    public class ViewFaultTests
+    {
+        static Picker PickerOf(Element root, string selector) => root.FindByName<SelectionItem>(selector).FindByName<Picker>("ItemsPicker");
+
+        [Fact]
+        public async Task UnitPickersWriteInTheAppsDarkBlueGrey()
+        {
+            using var app = await AppHarness.Start();
+            var page = await app.WaitForPage<TutorialView>();
+            await app.Run(() => page.ViewModel.NextStepCommand.Execute().Subscribe());
+            // The picker's colour was bound to a view-model property that doesn't exist, so it kept the default.
+            Assert.Equal(await app.Run(() => (Color)Application.Current.Resources["DarkBlueGrey"]),
+                await app.Run(() => PickerOf(page.FindByName<ContentView>("StepContainer").Content, "WindVelocitySelector").TextColor));
+        }
+
+        [Fact]
+        public async Task ConfigurationShowsTheSavedAirTemperatureUnitAndSavesANewOne()
+        {
+            using var app = await AppHarness.Start(s => { s.SetTutorialDone(true); s.SetInitialView(InitialView.Maps); s.SetWindTemperatureUnit("FAHRENHEIT_DEGREE"); });
+            await app.WaitForPage<MapsView>();
+            await app.Run(() => { var main = (MainView)Application.Current.MainPage; main.CurrentPage = main.Children[4]; });
+            var options = await app.WaitForPage<OptionsView>();
+            await app.Run(() => { var item = options.FindByName<View>("Configuration"); item.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(item); });
+            var page = await app.WaitForPage<ConfigurationView>();
+            await app.Until(() => PickerOf(page, "SeaTemperatureSelector").SelectedIndex == 0, "the configuration loaded");
+
+            var air = await app.Run(() => PickerOf(page, "WindTemperatureSelector"));
+            Assert.Equal(("ºF", 1), await app.Run(() => ((string)air.SelectedItem, air.SelectedIndex)));
+            await app.Run(() => air.SelectedIndex = 0);
+            Assert.Equal(("CELSIUS_DEGREE", "CELSIUS_DEGREE"), (Saved().WindTemperature, Saved().SeaTemperature));
+            Assert.Empty(Instrumentation.Errors);
+        }
+
+        static Settings Saved() => new DroidCacheService().Load<Settings>(nameof(Settings));
+
+        [Fact]
+        public async Task ClusteredMapShowsNewPinsEvenWhenAsManyAsBefore()
+        {
+            using var app = await AppHarness.Start();
+            await app.WaitForPage<TutorialView>();
+            // Four close pins off Vigo (one cluster) and Barcelona; then five pins far apart, as a type tab may give.
+            var first = Enumerable.Range(0, 4).Select(i => new CustomPin(-8.8 + i % 2 * 0.05, 42.2 + i / 2 * 0.05, null)).Append(new CustomPin(2.17, 41.38, null)).ToList();
+            var next = new[] { (-3.8, 43.46), (-8.4, 43.37), (-0.33, 39.45), (1.44, 38.91), (-16.25, 28.47) }.Select(p => new CustomPin(p.Item1, p.Item2, null)).ToList();
+            var map = new CustomMap { ClusteredPins = first };
+            await app.Run(() => Application.Current.MainPage = new ContentPage { Content = map });
+            Android.Gms.Maps.GoogleMap google = null;
+            await app.Until(() => (google = (Platform.GetRenderer(map) as CustomMapRenderer)?.Control.Map)?.Markers.Any(m => m.Snippet == "CLUSTER") == true, "the cluster");
+
+            await app.Run(() => map.ClusteredPins = next);
+            await app.Until(() => google.Markers.Select(m => m.Snippet).OrderBy(x => x).SequenceEqual(next.Select(p => p.Id).OrderBy(x => x)), "the new pins", 5);
+        }
+    }
+}
