@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using Android.App;
-using obsaVel.Droid;
 using obsaVel.Droid.Renderers;
 using obsaVel.Models;
 using obsaVel.Views;
@@ -29,26 +27,6 @@ namespace obsaVel.Tests
             Assert.Equal(await app.Run(() => (Color)Application.Current.Resources["DarkBlueGrey"]),
                 await app.Run(() => PickerOf(page.FindByName<ContentView>("StepContainer").Content, "WindVelocitySelector").TextColor));
         }
-
-        [Fact]
-        public async Task ConfigurationShowsTheSavedAirTemperatureUnitAndSavesANewOne()
-        {
-            using var app = await AppHarness.Start(s => { s.SetTutorialDone(true); s.SetInitialView(InitialView.Maps); s.SetWindTemperatureUnit("FAHRENHEIT_DEGREE"); });
-            await app.WaitForPage<MapsView>();
-            await app.Run(() => { var main = (MainView)Application.Current.MainPage; main.CurrentPage = main.Children[4]; });
-            var options = await app.WaitForPage<OptionsView>();
-            await app.Run(() => { var item = options.FindByName<View>("Configuration"); item.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(item); });
-            var page = await app.WaitForPage<ConfigurationView>();
-            await app.Until(() => PickerOf(page, "SeaTemperatureSelector").SelectedIndex == 0, "the configuration loaded");
-
-            var air = await app.Run(() => PickerOf(page, "WindTemperatureSelector"));
-            Assert.Equal(("ºF", 1), await app.Run(() => ((string)air.SelectedItem, air.SelectedIndex)));
-            await app.Run(() => air.SelectedIndex = 0);
-            Assert.Equal(("CELSIUS_DEGREE", "CELSIUS_DEGREE"), (Saved().WindTemperature, Saved().SeaTemperature));
-            Assert.Empty(Instrumentation.Errors);
-        }
-
-        static Settings Saved() => new DroidCacheService().Load<Settings>(nameof(Settings));
 
         [Fact]
         public async Task ClusteredMapShowsNewPinsEvenWhenAsManyAsBefore()

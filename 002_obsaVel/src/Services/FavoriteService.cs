@@ -56,8 +56,8 @@ namespace obsaVel.Services
 
         /// <summary>
         /// Wind speed arrives in km/h, heights in metres; the sea height is taken to the mean level
-        /// with the zeros of the station that measured it. The wind angle is rotated here, the wave
-        /// angle is left raw (the favourite cell rotates it).
+        /// with the zeros of the station that measured it. Both angles are left raw: the favourite
+        /// cell rotates the wave angle and draws the wind's as SIMO gives it, where it goes.
         /// </summary>
         public async Task<FavoriteItem> GetUpdatedFavorite(BaseLocation location, CancellationToken cancellationToken)
         {
