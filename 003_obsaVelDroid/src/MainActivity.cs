@@ -3,7 +3,6 @@ using Android.App;
 using Android.Content.PM;
 using Android.Gms.Maps;
 using Android.OS;
-using Android.Util;
 using obsaVel.Contracts;
 using obsaVel.Contracts.Api;
 using obsaVel.Droid.Services;
@@ -71,14 +70,12 @@ namespace obsaVel.Droid
         }
 
         /// <summary>
-        /// Picks the font sizes from the screen width in dp, measured as DroidPlatformService does:
+        /// Picks the font sizes from the screen width in dp that DroidPlatformService measures:
         /// under 360 dp is a small phone, 600 dp and more a tablet.
         /// </summary>
         DeviceSize GetDeviceSize()
         {
-            DisplayMetrics metrics = new DisplayMetrics();
-            WindowManager.DefaultDisplay.GetRealMetrics(metrics);
-            var widthDp = metrics.WidthPixels / metrics.Density;
+            var widthDp = Locator.Current.GetService<IPlatformService>().GetDeviceWidth();
             return widthDp < 360 ? DeviceSize.Small : widthDp >= 600 ? DeviceSize.Big : DeviceSize.Regular;
         }
     }

@@ -22,9 +22,6 @@ namespace CarouselView.FormsPlugin.Abstractions
         public static readonly BindableProperty PositionProperty =
             BindableProperty.Create(nameof(Position), typeof(int), typeof(CarouselViewControl), 0, BindingMode.TwoWay, propertyChanged: Refresh);
 
-        public static readonly BindableProperty SlowScrollProperty =
-            BindableProperty.Create(nameof(SlowScroll), typeof(bool), typeof(CarouselViewControl), false);
-
         public event EventHandler UserDragStarted
         {
             add { }
@@ -49,11 +46,7 @@ namespace CarouselView.FormsPlugin.Abstractions
             set => SetValue(PositionProperty, value);
         }
 
-        public bool SlowScroll
-        {
-            get => (bool)GetValue(SlowScrollProperty);
-            set => SetValue(SlowScrollProperty, value);
-        }
+        public bool SlowScroll { get; set; }
 
         static void Refresh(BindableObject bindable, object oldValue, object newValue)
         {

@@ -5,13 +5,6 @@ namespace FFImageLoading.Forms
 {
     public class CachedImage : Image
     {
-        public static readonly BindableProperty DownsampleToViewSizeProperty =
-            BindableProperty.Create(nameof(DownsampleToViewSize), typeof(bool), typeof(CachedImage), false);
-
-        public bool DownsampleToViewSize
-        {
-            get => (bool)GetValue(DownsampleToViewSizeProperty);
-            set => SetValue(DownsampleToViewSizeProperty, value);
-        }
+        public bool DownsampleToViewSize { get; set; }
     }
 }

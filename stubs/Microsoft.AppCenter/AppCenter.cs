@@ -1,6 +1,5 @@
 // Stands in for Microsoft.AppCenter, .Analytics and .Crashes: records nothing, sends nothing.
 using System;
-using System.Collections.Generic;
 
 namespace Microsoft.AppCenter
 {
@@ -23,7 +22,7 @@ namespace Microsoft.AppCenter.Crashes
 {
     public static class Crashes
     {
-        public static void TrackError(Exception exception, IDictionary<string, string> properties = null)
+        public static void TrackError(Exception exception)
         {
         }
     }

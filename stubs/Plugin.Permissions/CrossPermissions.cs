@@ -39,6 +39,6 @@ namespace Plugin.Permissions
             Task.FromResult(PermissionStatus.Granted);
 
         public Task<Dictionary<Permission, PermissionStatus>> RequestPermissionsAsync(params Permission[] permissions) =>
-            Task.FromResult(permissions.Distinct().ToDictionary(p => p, p => PermissionStatus.Granted));
+            Task.FromResult(permissions.ToDictionary(p => p, p => PermissionStatus.Granted));
     }
 }

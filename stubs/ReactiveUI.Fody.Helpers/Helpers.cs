@@ -1,7 +1,6 @@
 // Stands in for ReactiveUI.Fody.Helpers: the [Reactive]/[ObservableAsProperty] markers and ToPropertyEx.
 using System;
 using System.Linq.Expressions;
-using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using System.Reflection;
 
@@ -19,20 +18,16 @@ namespace ReactiveUI.Fody.Helpers
     {
         /// <summary>
         /// Stores each new value of <paramref name="item"/> in the auto-property's backing field and raises its change
-        /// through ReactiveUI. The subscription starts at once (<paramref name="deferSubscription"/> is not honoured).
+        /// through ReactiveUI. The subscription starts at once; a value equal to the property's default is not raised first.
         /// </summary>
-        public static IDisposable ToPropertyEx<TObj, TRet>(this IObservable<TRet> item, TObj source, Expression<Func<TObj, TRet>> property,
-            TRet initialValue = default, bool deferSubscription = false, IScheduler scheduler = null) where TObj : ReactiveObject
+        public static IDisposable ToPropertyEx<TObj, TRet>(this IObservable<TRet> item, TObj source, Expression<Func<TObj, TRet>> property) where TObj : ReactiveObject
         {
-            var name = ((MemberExpression)property.Body).Member.Name;
-            FieldInfo field = null;
-            for (var t = source.GetType(); field == null && t != null; t = t.BaseType)
-                field = t.GetField("<" + name + ">k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (field == null)
-                throw new ArgumentException($"{name} is not an auto-property of {source.GetType()}", nameof(property));
-            field.SetValue(source, initialValue);
-            return (scheduler == null ? item : item.ObserveOn(scheduler))
-                .StartWith(initialValue).DistinctUntilChanged().Skip(1)
+            var member = ((MemberExpression)property.Body).Member;
+            var name = member.Name;
+            var field = member.DeclaringType.GetField("<" + name + ">k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic)
+                ?? throw new ArgumentException($"{name} is not an auto-property of {source.GetType()}", nameof(property));
+            return item
+                .StartWith(default(TRet)).DistinctUntilChanged().Skip(1)
                 .Subscribe(v =>
                 {
                     source.RaisePropertyChanging(name);

@@ -38,7 +38,6 @@ namespace ReactiveUI.Fody
                     call.GenericArguments.Add(self);
                     call.GenericArguments.Add(property.PropertyType);
                     setter.Body.Instructions.Clear();
-                    setter.Body.ExceptionHandlers.Clear();
                     setter.DebugInformation.SequencePoints.Clear();
                     var il = setter.Body.GetILProcessor();
                     il.Emit(OpCodes.Ldarg_0);

@@ -20,9 +20,6 @@ namespace ReactiveUI.XamForms
             IObservable<bool> activation;
             switch (view)
             {
-                case ICanActivate canActivate:
-                    activation = canActivate.Activated.Select(_ => true).Merge(canActivate.Deactivated.Select(_ => false));
-                    break;
                 case Page page:
                     activation = On(h => page.Appearing += h, h => page.Appearing -= h, true)
                         .Merge(On(h => page.Disappearing += h, h => page.Disappearing -= h, false));

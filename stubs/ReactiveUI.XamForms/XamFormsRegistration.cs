@@ -21,8 +21,8 @@ namespace ReactiveUI.XamForms
     }
 
     /// <summary>
-    /// Queues work with Device.BeginInvokeOnMainThread; delayed work waits on Device.StartTimer
-    /// first. Disposing before the work runs cancels it.
+    /// Queues work with Device.BeginInvokeOnMainThread; delayed work runs from Device.StartTimer,
+    /// which calls back on the main thread. Disposing before the work runs cancels it.
     /// </summary>
     sealed class FormsMainThreadScheduler : LocalScheduler
     {
@@ -39,7 +39,7 @@ namespace ReactiveUI.XamForms
             if (dueTime == TimeSpan.Zero)
                 Device.BeginInvokeOnMainThread(Run);
             else
-                Device.StartTimer(dueTime, () => { Device.BeginInvokeOnMainThread(Run); return false; });
+                Device.StartTimer(dueTime, () => { Run(); return false; });
             return disposable;
         }
     }

@@ -7,7 +7,7 @@ namespace Rg.Plugins.Popup
     public static class Popup
     {
         /// <summary>Nothing to set up here; takes the activity and bundle the Android head has.</summary>
-        public static void Init(object context = null, object bundle = null)
+        public static void Init(object context, object bundle)
         {
         }
 
@@ -15,14 +15,14 @@ namespace Rg.Plugins.Popup
         /// The back button closes the top popup; with no popup shown it runs backPressedHandler.
         /// Returns whether a popup was closed.
         /// </summary>
-        public static bool SendBackPressed(Action backPressedHandler = null)
+        public static bool SendBackPressed(Action backPressedHandler)
         {
             if (PopupNavigation.Instance.PopupStack.Count > 0)
             {
                 PopupNavigation.Instance.PopAsync();
                 return true;
             }
-            backPressedHandler?.Invoke();
+            backPressedHandler();
             return false;
         }
     }

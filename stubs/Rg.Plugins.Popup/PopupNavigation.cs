@@ -19,7 +19,7 @@ namespace Rg.Plugins.Popup.Services
 
         public IReadOnlyList<PopupPage> PopupStack => _stack.AsReadOnly();
 
-        public Task PushAsync(PopupPage page, bool animate = true)
+        public Task PushAsync(PopupPage page)
         {
             if (_stack.Contains(page))
                 throw new InvalidOperationException("The popup is already shown.");
@@ -29,7 +29,7 @@ namespace Rg.Plugins.Popup.Services
             return Task.CompletedTask;
         }
 
-        public Task PopAsync(bool animate = true)
+        public Task PopAsync()
         {
             if (_stack.Count == 0)
                 throw new InvalidOperationException("No popup to pop.");
@@ -40,10 +40,10 @@ namespace Rg.Plugins.Popup.Services
             return Task.CompletedTask;
         }
 
-        public async Task PopAllAsync(bool animate = true)
+        public async Task PopAllAsync()
         {
             while (_stack.Count > 0)
-                await PopAsync(animate);
+                await PopAsync();
         }
     }
 }

@@ -29,7 +29,7 @@ namespace SeaData
 
         // The first station of the location that measures the tag, or null.
         public Station StationFor(Location location, string tag) =>
-            location.Stations.Select(Station).FirstOrDefault(s => s != null && s.Series.ContainsKey(tag));
+            location.Stations.Select(Station).FirstOrDefault(s => s != null && s.Has(tag));
 
         public string Text(string name, string lang) => Texts[name][lang];
 

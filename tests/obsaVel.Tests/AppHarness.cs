@@ -6,9 +6,11 @@ using System.Threading.Tasks;
 using Android.App;
 using obsaVel.Contracts;
 using obsaVel.Droid;
+using obsaVel.Helpers;
 using obsaVel.Managers;
 using obsaVel.Models;
 using obsaVel.Services;
+using obsaVel.Views.Controls;
 using Rg.Plugins.Popup.Services;
 using SeaData;
 using Splat;
@@ -90,5 +92,25 @@ namespace obsaVel.Tests
             Environment.SetEnvironmentVariable("HOME", oldHome);
             try { Directory.Delete(Home, true); } catch (IOException) { }
         }
+    }
+
+    /// <summary>What a user does to the shown views and reads from them; use on the main thread.</summary>
+    static class Ui
+    {
+        public static T Find<T>(Element root, string name) where T : View => (T)root.GetViewByName(name);
+        public static void Tap(View view) => view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view);
+
+        /// <summary>Taps the named tap recogniser, button or view.</summary>
+        public static void Tap(Element root, string name)
+        {
+            var found = root.FindByName<object>(name) ?? root.GetViewByName(name);
+            if (found is TapGestureRecognizer tap) tap.SendTapped(null);
+            else if (found is Button button) ((IButtonController)button).SendClicked();
+            else Tap((View)found);
+        }
+
+        public static string Text(Element root, string name) { var label = Find<Label>(root, name); return label.FormattedText?.ToString() ?? label.Text; }
+        public static Picker PickerOf(Element root, string selector) => root.FindByName<SelectionItem>(selector).FindByName<Picker>("ItemsPicker");
+        public static Settings Saved() => new DroidCacheService().Load<Settings>(nameof(Settings));
     }
 }

@@ -7,6 +7,7 @@ using obsaVel.Views.Places.Detail.CurrentStatus.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
+using static obsaVel.Tests.Ui;
 using Platform = Xamarin.Forms.Platform.Android.Platform;
 
 namespace obsaVel.Tests
@@ -15,8 +16,6 @@ namespace obsaVel.Tests
     [Collection("Splat")]
     public class LayoutTests
     {
-        static T Find<T>(Element root, string name) where T : View => (T)root.GetViewByName(name);
-        static void Tap(View view) => view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view);
 
         [Fact]
         public async Task TheCurrentStatusChartsLoadOnceLaidOut()

@@ -16,6 +16,7 @@ using Splat;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
+using static obsaVel.Tests.Ui;
 using Platform = Xamarin.Forms.Platform.Android.Platform;
 
 namespace obsaVel.Tests
@@ -24,10 +25,6 @@ namespace obsaVel.Tests
     [Collection("Splat")]
     public class MapsMoreDroidTests
     {
-        static Picker PickerOf(Element root, string selector) => root.FindByName<SelectionItem>(selector).FindByName<Picker>("ItemsPicker");
-        static void Tap(View view) => view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view);
-        static string Text(Element root, string name) { var l = (Label)root.GetViewByName(name); return l.FormattedText?.ToString() ?? l.Text; }
-        static Settings Saved() => new DroidCacheService().Load<Settings>(nameof(Settings));
         static Android.Widget.Switch Native(Switch element) => ((SwitchRenderer)Platform.GetRenderer(element)).Control;
 
         static async Task<T> OpenTab<T>(AppHarness app, int tab) where T : Page

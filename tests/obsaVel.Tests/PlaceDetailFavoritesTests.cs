@@ -17,6 +17,7 @@ using Plugin.Connectivity;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xunit;
+using static obsaVel.Tests.Ui;
 using Carousel = CarouselView.FormsPlugin.Abstractions.CarouselViewControl;
 using Platform = Xamarin.Forms.Platform.Android.Platform;
 
@@ -26,9 +27,6 @@ namespace obsaVel.Tests
     [Collection("Splat")]
     public class PlaceDetailFavoritesTests
     {
-        static void Tap(View view) => view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view);
-        static T Find<T>(Element root, string name) where T : View => (T)root.GetViewByName(name);
-        static string Text(Element root, string name) { var label = Find<Label>(root, name); return label.FormattedText?.ToString() ?? label.Text; }
         static string Span(Element root, string name) => root.FindByName<Span>(name).Text;
         static void Click(Element root, string name) => Find<SimpleImageButton>(root, name).SendClicked();
 

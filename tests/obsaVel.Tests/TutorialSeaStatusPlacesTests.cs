@@ -14,6 +14,7 @@ using obsaVel.Views.Tutorial.Controls;
 using Plugin.Connectivity;
 using Xamarin.Forms;
 using Xunit;
+using static obsaVel.Tests.Ui;
 using Platform = Xamarin.Forms.Platform.Android.Platform;
 
 namespace obsaVel.Tests
@@ -22,16 +23,6 @@ namespace obsaVel.Tests
     public class TutorialSeaStatusPlacesTests : System.IDisposable
     {
         public void Dispose() => System.Environment.SetEnvironmentVariable("OBSAVEL_POSITION", null);
-
-        static void Tap(Element root, string name)
-        {
-            var found = root.FindByName<object>(name);
-            if (found is TapGestureRecognizer tap) tap.SendTapped(null);
-            else if (found is Button button) ((IButtonController)button).SendClicked();
-            else ((View)found).GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped((View)found);
-        }
-
-        static Settings Saved() => new obsaVel.Droid.DroidCacheService().Load<Settings>(nameof(Settings));
 
         static async Task<(AppHarness, TutorialView, CarouselViewControl)> StartOnTutorial()
         {

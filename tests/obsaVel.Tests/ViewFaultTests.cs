@@ -7,6 +7,7 @@ using obsaVel.Views;
 using obsaVel.Views.Controls;
 using Xamarin.Forms;
 using Xunit;
+using static obsaVel.Tests.Ui;
 using Platform = Xamarin.Forms.Platform.Android.Platform;
 
 namespace obsaVel.Tests
@@ -15,8 +16,6 @@ namespace obsaVel.Tests
     [Collection("Splat")]
     public class ViewFaultTests
     {
-        static Picker PickerOf(Element root, string selector) => root.FindByName<SelectionItem>(selector).FindByName<Picker>("ItemsPicker");
-
         [Fact]
         public async Task UnitPickersWriteInTheAppsDarkBlueGrey()
         {

@@ -10,6 +10,7 @@ using obsaVel.ViewModels;
 using obsaVel.Views;
 using Xamarin.Forms;
 using Xunit;
+using static obsaVel.Tests.Ui;
 
 namespace obsaVel.Tests
 {
@@ -17,13 +18,6 @@ namespace obsaVel.Tests
     [Collection("Splat")]
     public class ViewModelFaultTests
     {
-        static void Tap(Element root, string name)
-        {
-            var found = root.FindByName<object>(name) ?? root.GetViewByName(name);
-            if (found is TapGestureRecognizer tap) tap.SendTapped(null);
-            else ((View)found).GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped((View)found);
-        }
-
         [Fact]
         public async Task SeaStatusForecastDatesFollowTheChosenLayer()
         {

@@ -6,7 +6,6 @@ using obsaVel.Contracts.Managers;
 using obsaVel.Extensions;
 using obsaVel.ViewModels;
 using obsaVel.Views;
-using ReactiveUI;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using Splat;
@@ -115,10 +114,7 @@ namespace obsaVel.Services
 
         private static Page CreatePage<TViewModel>(TViewModel viewModel) where TViewModel : BaseViewModel
         {
-            var view = Locator.Current.GetService<IViewFor<TViewModel>>()
-                ?? throw new InvalidOperationException($"No view is registered for {typeof(TViewModel).Name}");
-            view.ViewModel = viewModel;
-            return (Page)view;
+            return viewModel.GetView() ?? throw new InvalidOperationException($"No view is registered for {typeof(TViewModel).Name}");
         }
 
         private static TViewModel NewViewModel<TViewModel, TBundle>(TBundle bundle) where TViewModel : BaseViewModel<TBundle> where TBundle : Bundle

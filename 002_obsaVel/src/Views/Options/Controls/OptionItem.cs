@@ -6,8 +6,8 @@ namespace obsaVel.Views.Options.Controls
     /// <summary>A row of the options list: its image, its title and a disclosure arrow.</summary>
     public class OptionItem : TappableContentView
     {
-        public static readonly BindableProperty TitleProperty = BindableProperty.Create(nameof(Title), typeof(string), typeof(OptionItem), propertyChanged: (b, o, n) => ((OptionItem)b).title.Text = (string)n);
-        public static readonly BindableProperty SourceProperty = BindableProperty.Create(nameof(Source), typeof(string), typeof(OptionItem), propertyChanged: (b, o, n) => ((OptionItem)b).image.Source = (string)n);
+        public static readonly BindableProperty TitleProperty = ControlProperty.Create<OptionItem, string>(nameof(Title), null, o => o.title.Text = o.Title);
+        public static readonly BindableProperty SourceProperty = ControlProperty.Create<OptionItem, string>(nameof(Source), null, o => o.image.Source = o.Source);
 
         readonly Image image = new Image { WidthRequest = 24, HeightRequest = 24 };
         readonly Label title = new Label { FontSize = 14, TextColor = Color.FromHex("#222e4c"), VerticalTextAlignment = TextAlignment.Center, HorizontalOptions = LayoutOptions.FillAndExpand };

@@ -6,8 +6,8 @@ namespace obsaVel.Views.Tutorial.Controls
     /// <summary>A round tutorial step marker with its number; filled white while active.</summary>
     public class Step : TappableContentView
     {
-        public static readonly BindableProperty TextProperty = BindableProperty.Create(nameof(Text), typeof(string), typeof(Step), propertyChanged: (b, o, n) => ((Step)b).Refresh());
-        public static readonly BindableProperty IsActiveProperty = BindableProperty.Create(nameof(IsActive), typeof(bool), typeof(Step), false, propertyChanged: (b, o, n) => ((Step)b).Refresh());
+        public static readonly BindableProperty TextProperty = ControlProperty.Create<Step, string>(nameof(Text), null, s => s.Refresh());
+        public static readonly BindableProperty IsActiveProperty = ControlProperty.Create<Step, bool>(nameof(IsActive), false, s => s.Refresh());
 
         readonly BoxView circle = new BoxView();
         readonly Label number = new Label { FontSize = 18, HorizontalTextAlignment = TextAlignment.Center, VerticalTextAlignment = TextAlignment.Center };
