@@ -201,7 +201,6 @@ namespace Android.App
         public string Icon { get; set; }
         public string Theme { get; set; }
         public bool MainLauncher { get; set; }
-        public bool NoHistory { get; set; }
         public Type ParentActivity { get; set; }
         public ScreenOrientation ScreenOrientation { get; set; }
         public ConfigChanges ConfigurationChanges { get; set; }
@@ -231,7 +230,6 @@ namespace Android.App
         protected virtual void OnStop() { }
         protected virtual void OnDestroy() { }
         public virtual void OnBackPressed() => Finish();
-        public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults) { }
         public virtual void Finish() { if (IsFinishing) return; IsFinishing = true; Instrumentation.Post(() => Instrumentation.Destroy(this)); }
 
         internal void PerformCreate() { created = true; OnCreate(null); }

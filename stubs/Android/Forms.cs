@@ -316,8 +316,8 @@ namespace Xamarin.Forms.Platform.Android
 
         static void OnDescendantRemoved(object sender, ElementEventArgs e)
         {
-            foreach (var element in new[] { e.Element }.Concat(e.Element.Descendants()).OfType<VisualElement>())
-                GetRenderer(element)?.View.DispatchAttached(false);
+            // Xamarin.Forms raises this for the removed element and again for each of its descendants.
+            GetRenderer(e.Element as VisualElement)?.View.DispatchAttached(false);
         }
 
         static void Refresh()

@@ -1,4 +1,4 @@
-// Stands in for Mono.Android's JNI plumbing (Android.Runtime, Java.Lang, Java.Util, Java.Interop, Org.Json): no JVM here, so a JNI call keeps the class and method asked for and answers null, 0 or false.
+// Stands in for Mono.Android's JNI plumbing (Android.Runtime, Java.Lang, Java.Util, Java.Interop, Org.Json): no JVM here, so a JNI call answers null, 0 or false.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -45,30 +45,22 @@ namespace Android.Runtime
 
     public static class JNINativeWrapper { public static Delegate CreateDelegate(Delegate d) => d; }
 
-    /// <summary>Class and method handles are indexes into a table of the names asked for; calls return null, 0 or false.</summary>
+    /// <summary>Class and method handles are one non-zero placeholder, so the bindings cache them; calls return null, 0 or false.</summary>
     public static unsafe class JNIEnv
     {
-        static readonly List<string> names = new List<string> { null };
+        static readonly IntPtr Placeholder = (IntPtr)1;
 
-        static IntPtr Name(string name)
-        {
-            lock (names) { var i = names.IndexOf(name); if (i < 0) { i = names.Count; names.Add(name); } return (IntPtr)i; }
-        }
-
-        /// <summary>The class or "class.method(signature)" a handle from FindClass/GetMethodID stands for.</summary>
-        public static string NameOf(IntPtr handle) { lock (names) return (long)handle > 0 && (long)handle < names.Count ? names[(int)handle] : null; }
-
-        public static IntPtr FindClass(string name) => Name(name);
-        public static IntPtr FindClass(Type type) => Name(type.FullName);
-        public static IntPtr FindClass(string name, ref IntPtr cache) => cache == IntPtr.Zero ? cache = Name(name) : cache;
-        public static IntPtr GetMethodID(IntPtr klass, string name, string sig) => Name(NameOf(klass) + "." + name + sig);
+        public static IntPtr FindClass(string name) => Placeholder;
+        public static IntPtr FindClass(Type type) => Placeholder;
+        public static IntPtr FindClass(string name, ref IntPtr cache) => cache = Placeholder;
+        public static IntPtr GetMethodID(IntPtr klass, string name, string sig) => Placeholder;
         public static IntPtr GetStaticMethodID(IntPtr klass, string name, string sig) => GetMethodID(klass, name, sig);
         public static IntPtr GetObjectClass(IntPtr handle) => IntPtr.Zero;
         public static IntPtr NewGlobalRef(IntPtr handle) => handle;
         public static void DeleteGlobalRef(IntPtr handle) { }
         public static void DeleteLocalRef(IntPtr handle) { }
         public static bool IsInstanceOf(IntPtr handle, IntPtr klass) => false;
-        public static string GetClassNameFromInstance(IntPtr handle) => NameOf(handle);
+        public static string GetClassNameFromInstance(IntPtr handle) => null;
 
         public static IntPtr StartCreateInstance(Type type, string sig, params JValue[] args) => IntPtr.Zero;
         public static IntPtr StartCreateInstance(Type type, string sig, JValue* args) => IntPtr.Zero;

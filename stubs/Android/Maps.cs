@@ -76,12 +76,11 @@ namespace Android.Gms.Maps.Model
     public class Marker : Java.Lang.Object
     {
         readonly GoogleMap map;
-        internal Marker(GoogleMap map, MarkerOptions o, int n)
+        internal Marker(GoogleMap map, MarkerOptions o)
         {
-            this.map = map; Id = "m" + n;
+            this.map = map;
             Position = o.Position ?? throw new ArgumentException("no position"); Icon = o.Icon; Snippet = o.Snippet; Title = o.Title;
         }
-        public string Id { get; }
         public LatLng Position { get; }
         public BitmapDescriptor Icon { get; }
         public string Snippet { get; }
@@ -147,7 +146,6 @@ namespace Android.Gms.Maps
         readonly List<Marker> markers = new List<Marker>();
         IOnCameraIdleListener cameraIdle;
         IOnMarkerClickListener markerClick;
-        int count;
 
         internal GoogleMap(MapView view) { this.view = view; }
 
@@ -169,7 +167,7 @@ namespace Android.Gms.Maps
         }
 
         public void AnimateCamera(CameraUpdate update) => MoveCamera(update);
-        public Marker AddMarker(MarkerOptions options) { var m = new Marker(this, options, count++); markers.Add(m); return m; }
+        public Marker AddMarker(MarkerOptions options) { var m = new Marker(this, options); markers.Add(m); return m; }
         public void Clear() => markers.Clear();
         public void SetPadding(int left, int top, int right, int bottom) => Padding = new[] { left, top, right, bottom };
         public void SetOnCameraIdleListener(IOnCameraIdleListener listener) => cameraIdle = listener;
@@ -202,21 +200,17 @@ namespace Android.Gms.Maps
 
         public class MarkerClickEventArgs : EventArgs
         {
-            public MarkerClickEventArgs(Marker marker) { Marker = marker; }
             public Marker Marker { get; }
-            public bool Handled { get; set; }
         }
     }
 
     /// <summary>Holds a GoogleMap, handed out through GetMapAsync on the main thread.</summary>
     public class MapView : FrameLayout
     {
-        public MapView(Context context) : this(context, null) { }
-        public MapView(Context context, GoogleMapOptions options) : base(context) { Map = new GoogleMap(this); Options = options; }
+        public MapView(Context context) : base(context) { Map = new GoogleMap(this); }
 
         /// <summary>Stand-in only: the map this view shows.</summary>
         public GoogleMap Map { get; }
-        public GoogleMapOptions Options { get; }
         public void OnCreate(Bundle savedInstanceState) { }
         public void OnResume() { }
         public void OnDestroy() { }

@@ -44,10 +44,10 @@ namespace obsaVel.Tests
         }
 
         // The range a series of data.json keeps to: its mean plus or minus the sum of its amplitudes.
-        static (double, double) Range(double[] series, double slack = 0)
+        static (double, double) Range(SeaData.Station station, string tag, double slack = 0)
         {
-            var amplitude = series.Where((_, i) => i % 3 == 1).Sum() + slack;
-            return (series[0] - amplitude, series[0] + amplitude);
+            var mean = station.Series[tag][0];
+            return (mean - station.Range(tag) - slack, mean + station.Range(tag) + slack);
         }
 
         [Fact]
@@ -88,11 +88,11 @@ namespace obsaVel.Tests
             // The buoy measures waves and no sea level, the tide gauge the other way round.
             var buoy = (await cma.GetStationData("Hm0,SeaLevel", "2136", Wire(to.AddHours(-5)), Wire(to), None)).Content;
             Assert.Equal(hours, buoy.Select(row => (string)row[0]));
-            var (low, high) = Range(data.Station("2136").Series["Hm0"]);
+            var (low, high) = Range(data.Station("2136"), "Hm0");
             Assert.All(buoy, row => { Assert.InRange(Convert.ToDouble(row[1]), low, high); Assert.Null(row[2]); });
 
             var gauge = (await cma.GetStationData("Hm0,SeaLevel", "3110", Wire(to.AddHours(-5)), Wire(to), None)).Content;
-            (low, high) = Range(data.Station("3110").Series["SeaLevel"]);
+            (low, high) = Range(data.Station("3110"), "SeaLevel");
             var zero = data.Station("3110").Datum.NivelMedio / 1000;
             Assert.All(gauge, row => { Assert.Null(row[1]); Assert.InRange(Convert.ToDouble(row[2]), zero + low, zero + high); });
 
@@ -110,7 +110,7 @@ namespace obsaVel.Tests
             {
                 var forecast = await aemet.GetAemetLocationDiaryPrediction(town.Ine, None);
                 Assert.Equal((town.Name, town.Province, double.Parse(town.Ine)), (forecast.Nombre, forecast.Provincia, forecast.Id));
-                var (low, high) = Range(data.StationFor(town, "AirTemp").Series["AirTemp"], 0.5);
+                var (low, high) = Range(data.StationFor(town, "AirTemp"), "AirTemp", 0.5);
                 Assert.Equal(7, forecast.Prediccion.Dia.Count);
                 Assert.All(forecast.Prediccion.Dia, day => Assert.InRange(day.Temperatura.Maxima, low, high));
             }
