@@ -154,15 +154,22 @@ namespace obsaVel.Tests
 
         static BaseLocation Place(string key, string name, LocationType type) => new BaseLocation { Key = key, Name = name, LocationType = type };
 
+        // A simple user's app opening on the favourites tab with these places saved, their rows shown.
+        static async Task<(AppHarness, FavoritesView, ListView)> ShowFavorites(params BaseLocation[] places)
+        {
+            var app = await AppHarness.Start(s => { Settings(UserType.Simple, InitialView.Favorites)(s); foreach (var place in places) s.SetFavorite(place, true); });
+            var page = await app.WaitForPage<FavoritesView>();
+            await app.Until(() => page.ViewModel.Favorites?.Count == places.Length, "the favourites");
+            var list = await app.Run(() => Find<ListView>(page, "Favorites"));
+            await app.Run(() => Rows(list, appearing: true));
+            return (app, page, list);
+        }
+
         [Fact]
         public async Task FavouritesShowRefreshedValuesOpenTheirPlaceAndAreDeletedInEditMode()
         {
-            using var app = await AppHarness.Start(s => { Settings(UserType.Simple, InitialView.Favorites)(s);
-                s.SetFavorite(Place("101", "Bilbao", LocationType.City), true); s.SetFavorite(Place("301", "Puerto de Santander", LocationType.Harbor), true); });
-            var page = await app.WaitForPage<FavoritesView>();
-            await app.Until(() => page.ViewModel.Favorites?.Count == 2, "the favourites");
-            var list = await app.Run(() => Find<ListView>(page, "Favorites"));
-            await app.Run(() => Rows(list, appearing: true));
+            var (app, page, list) = await ShowFavorites(Place("101", "Bilbao", LocationType.City), Place("301", "Puerto de Santander", LocationType.Harbor));
+            using var _ = app;
             await app.Until(() => page.ViewModel.Favorites.All(f => f.WaveHeight.Ammount != null), "the refreshed values");
 
             var rows = await app.Run(() => Rows(list).Select(c => new[] { "Name", "WindSpeedValue", "WaveHeightValue", "SeaHeightValue" }.Select(n => Text(c, n))
@@ -305,12 +312,8 @@ namespace obsaVel.Tests
         [Fact]
         public async Task AFavouriteTheServerNoLongerKnowsKeepsNoValuesAndItsPlaceReportsTheHost()
         {
-            using var app = await AppHarness.Start(s => { Settings(UserType.Simple, InitialView.Favorites)(s);
-                s.SetFavorite(Place("999", "Puerto viejo", LocationType.Harbor), true); s.SetFavorite(Place("101", "Bilbao", LocationType.City), true); });
-            var page = await app.WaitForPage<FavoritesView>();
-            await app.Until(() => page.ViewModel.Favorites?.Count == 2, "the favourites");
-            var list = await app.Run(() => Find<ListView>(page, "Favorites"));
-            await app.Run(() => Rows(list, appearing: true));
+            var (app, page, list) = await ShowFavorites(Place("999", "Puerto viejo", LocationType.Harbor), Place("101", "Bilbao", LocationType.City));
+            using var _ = app;
             await app.Until(() => page.ViewModel.Favorites[1].WaveHeight.Ammount != null && !page.ViewModel.Favorites[0].IsBusy, "the refreshes");
             Assert.Equal("-- -- --", await app.Run(() => string.Join(" ", new[] { "WindSpeedValue", "WaveHeightValue", "SeaHeightValue" }.Select(n => Text(Rows(list)[0], n)))));
             Assert.Empty(await app.Alerts());
