@@ -18,11 +18,11 @@ namespace obsaVel.Droid
             switch (logLevel)
             {
                 case LogLevel.Error:
+                case LogLevel.Fatal:
                     Log.Error(Tag, $"[{logLevel}]: {message}");
                     break;
-                // Warn messages are dropped here. Levels with no case, such as Fatal, are dropped
-                // too.
                 case LogLevel.Warn:
+                    Log.Warn(Tag, $"[{logLevel}]: {message}");
                     break;
                 case LogLevel.Info:
                     Log.Info(Tag, $"[{logLevel}]: {message}");

@@ -62,6 +62,7 @@ namespace Android.Util
     {
         static int Write(string level, string tag, string msg) { System.Diagnostics.Trace.WriteLine($"{level}/{tag}: {msg}"); return 0; }
         public static int Error(string tag, string msg) => Write("E", tag, msg);
+        public static int Warn(string tag, string msg) => Write("W", tag, msg);
         public static int Info(string tag, string msg) => Write("I", tag, msg);
         public static int Debug(string tag, string msg) => Write("D", tag, msg);
     }

@@ -145,6 +145,9 @@ namespace Android.Graphics.Drawables
         public int Alpha { get; private set; } = 255;
         public Drawable Mutate() => this;
         public void SetAlpha(int alpha) { Alpha = alpha; }
+        public void SetBounds(int left, int top, int right, int bottom) { }
+        /// <summary>A drawable without a bitmap leaves no trace on the canvas here.</summary>
+        public virtual void Draw(Android.Graphics.Canvas canvas) { }
     }
 
     public class BitmapDrawable : Drawable

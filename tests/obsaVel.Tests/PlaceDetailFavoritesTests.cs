@@ -116,7 +116,9 @@ namespace obsaVel.Tests
                 Assert.StartsWith(DateTime.UtcNow.Date.AddDays(i).ToString("dddd yyyy-M-d", new System.Globalization.CultureInfo("es")), days[i][0]);
                 Assert.Matches(@"^\d+\.\d km/h\nViento máx\.$", days[i][1]);
                 Assert.Matches(@"^\d+\.\d m\nAltura máx\. de ola$", days[i][2]);
-                Assert.All(days[i].Skip(3).Take(4), t => Assert.Matches(@"^\d\d:\d\dh    -?\d\.\d\dm$", t));
+                // A tidal day is 24 h 50 min long, so now and then a day has one tide fewer.
+                Assert.All(days[i].Skip(3).Take(4), t => Assert.Matches(@"^\d\d:\d\dh    (-?\d\.\d\dm|--)$", t));
+                Assert.InRange(days[i].Skip(3).Take(4).Count(t => !t.EndsWith("--")), 3, 4);
                 Assert.Equal($"{aemetDays[i]["temperatura"]["maxima"]}ºC {aemetDays[i]["temperatura"]["minima"]}ºC", days[i][7] + " " + days[i][8]);
             }
             Assert.Contains("/simo/seastate/city/101/hourly?lang=es", app.Server.Requests);

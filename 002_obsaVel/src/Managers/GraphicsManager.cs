@@ -38,7 +38,7 @@ namespace obsaVel.Managers
 
         private bool CurrentLanguageIsEnglish()
         {
-            return Locator.Current.GetService<ISessionManager>().GetSelectedLanguage() == SupportedLanguages.English;
+            return _sessionManager.GetSelectedLanguage() == SupportedLanguages.English;
         }
 
         /// <summary>
@@ -223,8 +223,8 @@ namespace obsaVel.Managers
             public GraphicsStations(SeaStatusExtendedResponse stations)
             {
                 // Only the first entry of each station list is read; an empty list throws when
-                // indexing.
-                airTempStation = stations.AirTemp != null ? CheckProperty(stations.AirTemp[0], new string[] { stations.AirTemp[0].Temperature }) : "";
+                // indexing. A null entry passes null readings, and CheckProperty skips it.
+                airTempStation = stations.AirTemp != null ? CheckProperty(stations.AirTemp[0], new string[] { stations.AirTemp[0]?.Temperature }) : "";
 
                 // The wave station is taken directly, without the "None" check that the other
                 // stations go through.
@@ -233,24 +233,24 @@ namespace obsaVel.Managers
                     : "";
 
                 airPressureStation = stations.Pressure != null
-                    ? CheckProperty(stations.Pressure[0], new string[] { stations.Pressure[0].Ps })
+                    ? CheckProperty(stations.Pressure[0], new string[] { stations.Pressure[0]?.Ps })
                     : "";
 
                 mareograph =
-                    stations.Level != null ? CheckProperty(stations.Level[0], new string[] { stations.Level[0].Nivel }) : "";
+                    stations.Level != null ? CheckProperty(stations.Level[0], new string[] { stations.Level[0]?.Nivel }) : "";
 
                 windStation = stations.Wind != null
-                    ? CheckProperty(stations.Wind[0], new string[] { stations.Wind[0].DvMd, stations.Wind[0].VvMd })
+                    ? CheckProperty(stations.Wind[0], new string[] { stations.Wind[0]?.DvMd, stations.Wind[0]?.VvMd })
                     : "";
 
                 waterTempStation = stations.Temperature != null
-                    ? CheckProperty(stations.Temperature[0], new string[] { stations.Temperature[0].Ts })
+                    ? CheckProperty(stations.Temperature[0], new string[] { stations.Temperature[0]?.Ts })
                     : "";
             }
 
             /// <summary>
-            /// Returns an empty string when the entry is missing or any of its readings is "None",
-            /// so the chart is skipped. Otherwise it reads a property named "Station" by
+            /// Returns an empty string when the entry is missing or any of its readings is missing or
+            /// "None", so the chart is skipped. Otherwise it reads a property named "Station" by
             /// reflection.
             /// </summary>
             private string CheckProperty(object property, string[] values)
@@ -260,8 +260,7 @@ namespace obsaVel.Managers
                 if (property == null)
                     return station;
 
-                // A null reading makes Equals throw here, so each reading must be non-null.
-                if (values.Any(x => x.Equals(None)))
+                if (values.Any(x => x == null || x.Equals(None)))
                     return station;
 
                 station = property.GetType().GetProperty("Station")?.GetValue(property, null).ToString();

@@ -53,11 +53,11 @@ namespace obsaVel.Services
             }
         }
 
-        public Task<AemetLocationHourlyPredictionResponse> GetAemetLocationHourlyPrediction(string locationId, CancellationToken cancellationToken)
+        public async Task<AemetLocationHourlyPredictionResponse> GetAemetLocationHourlyPrediction(string locationId, CancellationToken cancellationToken)
         {
             try
             {
-                return Task.Run(async () =>
+                return await Task.Run(async () =>
                 {
                     if (locationId.Length < 5)
                     {
@@ -77,11 +77,11 @@ namespace obsaVel.Services
             }
         }
 
-        public Task<List<AemetStation>> GetStations(CancellationToken cancellationToken)
+        public async Task<List<AemetStation>> GetStations(CancellationToken cancellationToken)
         {
             try
             {
-                return Task.Run(async () =>
+                return await Task.Run(async () =>
                 {
                     var result = await _api.GetStations(ApiCommon.AemetApiKey, cancellationToken);
 

@@ -28,6 +28,22 @@ namespace obsaVel.ViewModels
             this._sessionManager = sessionManager ?? Locator.Current.GetService<ISessionManager>();
         }
 
+        /// <summary>
+        /// Loads the places each time the view shows; a failed load is logged.
+        /// </summary>
+        public override async void OnAppearing()
+        {
+            base.OnAppearing();
+            try
+            {
+                await Init();
+            }
+            catch (System.Exception e)
+            {
+                LogError(e);
+            }
+        }
+
         private async Task Init()
         {            
             // The shared cancellation token lets the load be cancelled; assigning the list raises

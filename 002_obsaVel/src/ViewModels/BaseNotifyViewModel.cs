@@ -82,8 +82,8 @@ namespace obsaVel.ViewModels
         static event EventHandler<ConfigChanges> OnConfigChanged;
         protected void SetConfigurationChanged(ConfigChanges changes)
         {
-            // The raising instance is also subscribed to the static event, so its own
-            // OnConfigurationChanged receives the change from both calls.
+            // The raising instance skips the change the static event brings back to it, so its own
+            // OnConfigurationChanged receives it once.
             OnConfigChanged?.Invoke(this, changes);
 
             ConfigChagesObs?.OnNext(changes);
@@ -92,8 +92,10 @@ namespace obsaVel.ViewModels
         List<string> _resourcesNames { get; } = new List<string>();
         public BaseNotifyViewModel()
         {
-            // Subscribing here means every instance hears changes raised by any other.
-            OnConfigChanged += BaseNotifyViewModel_OnConfigChanged;
+            // Subscribing here means every instance hears changes raised by any other. The static
+            // event holds the instance weakly, so a discarded view model can be collected.
+            var instance = new WeakReference<BaseNotifyViewModel>(this);
+            OnConfigChanged += (sender, e) => { if (instance.TryGetTarget(out var target)) target.BaseNotifyViewModel_OnConfigChanged(sender, e); };
 
             ConfigChagesObs = new Subject<ConfigChanges>();
             // Routes every change pushed into the subject to the virtual OnConfigurationChanged
@@ -109,8 +111,8 @@ namespace obsaVel.ViewModels
 
         private void BaseNotifyViewModel_OnConfigChanged(object sender, ConfigChanges e)
         {
-
-            ConfigChagesObs?.OnNext(e);
+            if (sender != this)
+                ConfigChagesObs?.OnNext(e);
         }
 
         /// <summary>

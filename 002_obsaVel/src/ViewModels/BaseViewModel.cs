@@ -38,7 +38,7 @@ namespace obsaVel.ViewModels
     public abstract class BaseViewModel :  BaseNotifyViewModel, IDisposable,IViewModel
     {     
 
-        protected readonly CompositeDisposable Disposables;
+        protected readonly CompositeDisposable Disposables = new CompositeDisposable();
 
         /// <summary>
         /// Falls back to the device's installed UI culture when no localization manager is
@@ -110,7 +110,7 @@ namespace obsaVel.ViewModels
 
                 var ctsToken = CTS.Token;
 
-                if (ctsToken.IsCancellationRequested)
+                if (!ctsToken.IsCancellationRequested)
                 {
                     CTS.Cancel();
                 }

@@ -162,7 +162,7 @@ namespace obsaVel.ViewModels
                 IsSatelliteMapSelected = _sessionManager.GetMapType() == MapType.Satellite;
                 IsVectorialMapSelected = _sessionManager.GetMapType() == MapType.Vectorial;
                 // FirstOrDefault leaves the selection null when the stored unit tag is not in the
-                // list. SettingsHadChanged then reports no change.
+                // list; SettingsHadChanged then counts any unit picked later as a change.
                 SelectedWindVelocity = WindVelocityItems.FirstOrDefault(x => x.UnitTag == _sessionManager.GetWindVelocityUnit());
                 originalSelectedWindVelocity = SelectedWindVelocity;
                 SelectedTideHeight = SurfHeightUnitItems.FirstOrDefault(x => x.UnitTag == _sessionManager.GetSurfHeightUnit());
@@ -291,22 +291,22 @@ namespace obsaVel.ViewModels
         {
             try
             {
-                if (SelectedWindVelocity.UnitTag != originalSelectedWindVelocity.UnitTag)
+                if (SelectedWindVelocity?.UnitTag != originalSelectedWindVelocity?.UnitTag)
                     return true;
 
-                if (SelectedTideHeight.UnitTag != originalSelectedTideHeight.UnitTag)
+                if (SelectedTideHeight?.UnitTag != originalSelectedTideHeight?.UnitTag)
                     return true;
 
-                if (SelectedSealLevel.UnitTag != originalSelectedSealLevel.UnitTag)
+                if (SelectedSealLevel?.UnitTag != originalSelectedSealLevel?.UnitTag)
                     return true;
 
-                if (SelectedWindTemperature.UnitTag != originalSelectedWindTemperature.UnitTag)
+                if (SelectedWindTemperature?.UnitTag != originalSelectedWindTemperature?.UnitTag)
                     return true;
 
-                if (SelectedSeaTemperature.UnitTag != originalSelectedSeaTemperature.UnitTag)
+                if (SelectedSeaTemperature?.UnitTag != originalSelectedSeaTemperature?.UnitTag)
                     return true;
 
-                if (SelectedSeaLevelRefence.SeaLevelReferenceUnit != originalSelectedSeaLevelRefence.SeaLevelReferenceUnit)
+                if (SelectedSeaLevelRefence?.SeaLevelReferenceUnit != originalSelectedSeaLevelRefence?.SeaLevelReferenceUnit)
                     return true;
 
                 return false;

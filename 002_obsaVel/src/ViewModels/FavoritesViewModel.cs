@@ -50,7 +50,7 @@ namespace obsaVel.ViewModels
         public ReactiveCommand<Unit, Unit> InitCommand { get; }
         public ReactiveCommand<Unit, Unit> EditCommand { get; }
 
-        private void Dispose()
+        public new void Dispose()
         {
             base.Dispose();
             itemLoadedSubscription?.Dispose();
@@ -141,7 +141,9 @@ namespace obsaVel.ViewModels
                     }
                 }
 
-                // Subscribe to reload the item when data has been upgraded
+                // Subscribe to reload the item when data has been upgraded; a later load replaces
+                // both subscriptions.
+                itemLoadedSubscription?.Dispose();
                 itemLoadedSubscription = itemsLoadingObserver
                     .Where(vm => vm != null)
                     .Subscribe(x =>
@@ -157,6 +159,7 @@ namespace obsaVel.ViewModels
                     });
 
                 // Subscribe to Delete request for favorite items
+                itemDeletedSubscription?.Dispose();
                 itemDeletedSubscription = itemDelectedObserver
                     .Where(vm => vm != null)
                     .Subscribe(x =>

@@ -43,8 +43,7 @@ namespace obsaVel.ViewModels
             _platformService = platformService ?? Locator.Current.GetService<IPlatformService>();
 
             ResourceManager = MapsLocal.ResourceManager;
-            // The language is read only once, here; a later language change does not alter
-            // _isEnglish on this instance.
+            // The language is read here and again on each configuration change.
             _isEnglish = Locator.Current.GetService<ISessionManager>().GetSelectedLanguage() == SupportedLanguages.English;
             LoadCommand = ReactiveCommand.Create(LoadData);
 
@@ -57,6 +56,7 @@ namespace obsaVel.ViewModels
         protected override void OnConfigurationChanged(ConfigChanges changes)
         {
             base.OnConfigurationChanged(changes);
+            _isEnglish = Locator.Current.GetService<ISessionManager>().GetSelectedLanguage() == SupportedLanguages.English;
             LoadData();
         }
 

@@ -36,8 +36,10 @@ namespace obsaVel.ViewModels
             // is passed.
             _platformService = platformService ?? Splat.Locator.Current.GetService<IPlatformService>();
 
+            // The first value arrives before OptionCommand exists and is skipped by the null check.
             this.WhenAnyValue(vm => vm.SelectedOption)
-                .Do(opt => OptionCommand.Execute(opt));
+                .Do(opt => OptionCommand?.Execute(opt).Subscribe())
+                .Subscribe();
 
             // The lambda awaits NavigateToOption, so the command stays executing until navigation
             // or the alert finishes, and its faults surface on ThrownExceptions.

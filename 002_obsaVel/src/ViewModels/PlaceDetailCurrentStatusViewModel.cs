@@ -173,6 +173,7 @@ namespace obsaVel.ViewModels
             base.OnConfigurationChanged(changes);
 
             // Load the view once it appears
+            configChangesSubscription?.Dispose();
             configChangesSubscription =
                 LifecycleObs.Where(e => e == LifecicleEvents.Appearing)
                 .Select(x => Unit.Default)

@@ -124,7 +124,7 @@ namespace obsaVel.ViewModels
         {
             return Task.Run(() =>
             {
-                Task.Delay(320);
+                Task.Delay(320).Wait();
                 // Returns null when the bundle or its predictions are null. Rows are ordered by
                 // time within the chosen day.
                 return Bundle?.Predictions?.Where(y => y.PredictionDate.Date == date).OrderBy(y => y.PredictionDate)
@@ -234,9 +234,9 @@ namespace obsaVel.ViewModels
             {
                 var siwana = response.Content.Market.Siwana;
                 // A coordinate that is missing or fails to parse becomes 0.
-                var siwanaPoint = new CustomPin(siwana?.Lon.DoubleTryParse() ?? 0, siwana?.Lat.DoubleTryParse() ?? 0, siwana.Color);
+                var siwanaPoint = new CustomPin(siwana?.Lon.DoubleTryParse() ?? 0, siwana?.Lat.DoubleTryParse() ?? 0, siwana?.Color);
                 var nivmar = response.Content.Market.Nivmar;
-                var nivmarPoint = new CustomPin(nivmar?.Lon.DoubleTryParse() ?? 0, nivmar?.Lat.DoubleTryParse() ?? 0,nivmar.Color);
+                var nivmarPoint = new CustomPin(nivmar?.Lon.DoubleTryParse() ?? 0, nivmar?.Lat.DoubleTryParse() ?? 0,nivmar?.Color);
                 
                 MapZoomLevel = response.Content.Zoom;
 
@@ -256,6 +256,7 @@ namespace obsaVel.ViewModels
         {
             base.OnConfigurationChanged(changes);
 
+            configChangesSubscription?.Dispose();
             configChangesSubscription =
                 this.LifecycleObs
                     .Where(e => e == LifecicleEvents.Appearing)

@@ -261,8 +261,8 @@ namespace obsaVel.ViewModels
         {
             base.OnConfigurationChanged(changes);
             // After a configuration change, the next Appearing event reloads everything. Each call
-            // replaces the field with a new subscription, and only the latest one is disposed
-            // after a load.
+            // disposes the earlier subscription before replacing it, and a load disposes it.
+            configChangesSubscription?.Dispose();
             configChangesSubscription = LifecycleObs.Where(e => e == LifecicleEvents.Appearing)
              .Subscribe(async (e) =>
              {
@@ -318,8 +318,9 @@ namespace obsaVel.ViewModels
         private async Task LoadPredictions(string lang, Task<List<DailyExtendedPrediction>> dailyExtendedPredictionsTask, CancellationToken cancellationToken)
         {
             // Uses the station id of SeaLevelPredictionCard, which only LoadCurrentState creates.
-            // This is why Init with forceRefresh loads the current state before the predictions.
-            hourlyPredictions = await _apiService.GetHourlyPredictions(Location.LocationType, Location.Key, lang, SeaLevelPredictionCard.StationId, cancellationToken);
+            // This is why Init with forceRefresh loads the current state before the predictions;
+            // without it the hourly rows come with no sea-level gauge.
+            hourlyPredictions = await _apiService.GetHourlyPredictions(Location.LocationType, Location.Key, lang, SeaLevelPredictionCard?.StationId, cancellationToken);
 
             List<DailyExtendedPrediction> dailyExtendedPredictions = await dailyExtendedPredictionsTask;
 

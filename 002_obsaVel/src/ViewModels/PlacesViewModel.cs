@@ -80,6 +80,7 @@ namespace obsaVel.ViewModels
         [Reactive]
         public ReactiveList<object> ListedItems { get; set; }
 
+        [Reactive]
         List<BaseLocation> Locations { get; set; }
 
         public enum TabOptions

@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reactive;
+using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
 
@@ -85,14 +86,14 @@ namespace obsaVel.ViewModels
                     await ChangePredictionType();
                 });
 
-            // Polls every five minutes for as long as the view model lives; values are marshalled
-            // to the main thread before the properties are set.
+            // Polls every five minutes until the view model is disposed; values are marshalled to
+            // the main thread before the properties are set.
             var s = Observable.Interval(TimeSpan.FromMinutes(5));
             s.ObserveOn(RxApp.MainThreadScheduler)
                 .Subscribe(async x =>
                 {
                    await RefreshData();
-                });
+                }).DisposeWith(Disposables);
             CommandsExceptionHandler(InitCommand,ShowInfoCommand);
         }
 

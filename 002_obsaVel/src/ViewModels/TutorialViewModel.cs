@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ReactiveUI;
 using System.Reactive;
+using System.Reactive.Disposables;
 using System.Threading.Tasks;
 using obsaVel.Models;
 using System.Reactive.Linq;
@@ -23,6 +24,7 @@ namespace obsaVel.ViewModels
         private readonly ISessionManager _sessionManager;
         private readonly ISettingsService _settingsService;
         private readonly IPlatformService _platformService;
+        private CompositeDisposable _unitSubscriptions;
 
 
 
@@ -139,15 +141,16 @@ namespace obsaVel.ViewModels
                 SelectedWindTemperature = AirTemperatureUnitItems?.FirstOrDefault();
                 SelectedSeaTemperature = SeaTemperatureUnitItems?.FirstOrDefault();
 
-                // These subscriptions are created on every Init call, so after a connection
-                // recovery each selection change is pushed to the session once per earlier Init as
-                // well.
-                this.WhenAnyValue(vm => vm.SelectedSeaLevelRefence).Where(x => x != null).Subscribe(x => _sessionManager?.SetSeaLevelReference(x.SeaLevelReferenceUnit));
-                this.WhenAnyValue(vm => vm.SelectedWindVelocity).Where(x => x != null).Subscribe(x => _sessionManager?.SetWindVelocityUnit(x.UnitTag));
-                this.WhenAnyValue(vm => vm.SelectedTideHeight).Where(x => x != null).Subscribe(x => _sessionManager?.SetSurfLevelHeightUnit(x.UnitTag));
-                this.WhenAnyValue(vm => vm.SelectedSealLevel).Where(x => x != null).Subscribe(x => _sessionManager?.SetSeaLevelHeightUnit(x.UnitTag));
-                this.WhenAnyValue(vm => vm.SelectedWindTemperature).Where(x => x != null).Subscribe(x => _sessionManager?.SetWindTemperatureUnit(x.UnitTag));
-                this.WhenAnyValue(vm => vm.SelectedSeaTemperature).Where(x => x != null).Subscribe(x => _sessionManager?.SetSeaTemperatureUnit(x.UnitTag));
+                // These subscriptions are made again on every Init call, so the earlier ones are
+                // disposed first and each selection change is pushed to the session once.
+                _unitSubscriptions?.Dispose();
+                _unitSubscriptions = new CompositeDisposable();
+                this.WhenAnyValue(vm => vm.SelectedSeaLevelRefence).Where(x => x != null).Subscribe(x => _sessionManager?.SetSeaLevelReference(x.SeaLevelReferenceUnit)).DisposeWith(_unitSubscriptions);
+                this.WhenAnyValue(vm => vm.SelectedWindVelocity).Where(x => x != null).Subscribe(x => _sessionManager?.SetWindVelocityUnit(x.UnitTag)).DisposeWith(_unitSubscriptions);
+                this.WhenAnyValue(vm => vm.SelectedTideHeight).Where(x => x != null).Subscribe(x => _sessionManager?.SetSurfLevelHeightUnit(x.UnitTag)).DisposeWith(_unitSubscriptions);
+                this.WhenAnyValue(vm => vm.SelectedSealLevel).Where(x => x != null).Subscribe(x => _sessionManager?.SetSeaLevelHeightUnit(x.UnitTag)).DisposeWith(_unitSubscriptions);
+                this.WhenAnyValue(vm => vm.SelectedWindTemperature).Where(x => x != null).Subscribe(x => _sessionManager?.SetWindTemperatureUnit(x.UnitTag)).DisposeWith(_unitSubscriptions);
+                this.WhenAnyValue(vm => vm.SelectedSeaTemperature).Where(x => x != null).Subscribe(x => _sessionManager?.SetSeaTemperatureUnit(x.UnitTag)).DisposeWith(_unitSubscriptions);
 
             }
             catch (Exception e)

@@ -15,7 +15,7 @@ namespace obsaVel.Views
     public class BaseTabbedPage<TViewModel> : Xamarin.Forms.TabbedPage, IViewFor<TViewModel> where TViewModel : BaseViewModel
     {
         public static readonly BindableProperty ViewModelProperty =
-            BindableProperty.Create("ViewModel", typeof(TViewModel), typeof(BasePopup<TViewModel>), default(TViewModel), BindingMode.OneWay, null, OnViewModelChanged);
+            BindableProperty.Create("ViewModel", typeof(TViewModel), typeof(BaseTabbedPage<TViewModel>), default(TViewModel), BindingMode.OneWay, null, OnViewModelChanged);
 
         public TViewModel ViewModel
         {

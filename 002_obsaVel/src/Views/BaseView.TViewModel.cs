@@ -47,9 +47,18 @@ namespace obsaVel.Views
                 .ObserveOn(RxApp.MainThreadScheduler)
                 .Subscribe(x =>
                 {
-                    // While offline, busy changes are ignored so the no-connection overlay stays
-                    // up.
-                    if (!ViewModel.InternetAvailable) return;
+                    // While offline, busy changes leave the no-connection overlay up; a load that
+                    // ends offline puts it up, since going offline while busy did not.
+                    if (!ViewModel.InternetAvailable)
+                    {
+                        if (!x)
+                        {
+                            noConnectionImage.IsVisible = true;
+                            loadingLabel.Text = ApplicationLocal.noConnectionErrorMessage;
+                            ActivityIndicator.IsVisible = true;
+                        }
+                        return;
+                    }
                     // Resets the icon and text left by the no-connection state before the overlay
                     // shows as "loading".
                     noConnectionImage.IsVisible = false;

@@ -209,16 +209,18 @@ namespace obsaVel.Views
 			ActivityIndicator.Children.Add(stack);
             ActivityIndicator.IsVisible = true;
 
-            // Reapplies the 20-unit top offset to the grid on older iOS whenever device info
-            // changes. It does nothing until a grid exists.
+            // Reapplies the 20-unit top padding on older iOS whenever device info changes. It does
+            // nothing until a grid exists. The static event holds the page weakly, so a closed
+            // page can be collected.
+            var page = new WeakReference<BaseView>(this);
             Device.Info.PropertyChanged += (sender, arg) => {
-                if (contentGrid == null || !Device.RuntimePlatform.Equals("iOS"))
+                if (!page.TryGetTarget(out var view) || view.contentGrid == null || !Device.RuntimePlatform.Equals("iOS"))
                     return;
 
 
                 if (App.IOS_VERSION < 11)
                 {
-                    contentGrid.Margin = new Thickness(0, 20, 0, 0);
+                    view.Padding = new Thickness(0, 20, 0, 0);
                 }
             };
         }

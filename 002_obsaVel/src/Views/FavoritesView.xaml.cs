@@ -27,16 +27,18 @@ namespace obsaVel.Views
             catch (Exception e)
             {
                 var test = e.Message;
+                throw;
             }
 
             this.WhenActivated(disposables =>
             {
-                // Runs the init command once the view model exposes a non-null one. The target
-                // passed to InvokeCommand is read from ViewModel when the view activates.
+                // Runs the init command once the view model exposes a non-null one. The command is
+                // read from ViewModel when the value arrives.
                 this.WhenAnyValue(v => v.ViewModel.InitCommand)
                     .Where(x => x != null)
                     .Select(x => Unit.Default)
-                    .InvokeCommand(ViewModel.InitCommand);
+                    .InvokeCommand(this, v => v.ViewModel.InitCommand)
+                    .DisposeWith(disposables);
 
                 this.OneWayBind(ViewModel, vm => vm.IsEmptyList, v => v.Favorites.IsVisible)
                     .DisposeWith(disposables);                
@@ -73,13 +75,15 @@ namespace obsaVel.Views
                 this.BindCommand(ViewModel, vm => vm.EditCommand, v => v.EditTap)
                     .DisposeWith(disposables);
                 
-                Favorites.ItemTapped += (sender, e) =>
+                EventHandler<ItemTappedEventArgs> itemTapped = (sender, e) =>
                 {
                     if (e.Item == null) return;
                     var lstView = (ListView) sender;
                     // Clearing the selection stops the tapped row from staying highlighted.
                     lstView.SelectedItem = null;
                 };
+                Favorites.ItemTapped += itemTapped;
+                Disposable.Create(() => Favorites.ItemTapped -= itemTapped).DisposeWith(disposables);
             });
         }
         

@@ -147,13 +147,13 @@ namespace obsaVel.Views
                     trailMargin = point.X + (IndicatorHyp / 2);  
             }
 
-            // The margins are passed to the text meter as its width and height limits, with
-            // lateral padding added to each.
+            // The margins, each with the lateral padding added, are passed to the text meter as the
+            // left and right offsets it takes off the screen width.
             double labelMaxWidth = trailMargin + LabelLateralPadding;
             double labelMaxHeight = leadMargin + LabelLateralPadding;
-            // Vertical padding is added once, so the label's height is the measured text plus one
-            // padding.
-            var measuredTextHeight = _textMeter.MeasureTextSize(text, labelMaxWidth, labelMaxHeight, fontSize, fontFamily) + LabelVerticalPadding;
+            // The vertical padding is above and below the text, so the label's height is the
+            // measured text plus two paddings.
+            var measuredTextHeight = _textMeter.MeasureTextSize(text, labelMaxWidth, labelMaxHeight, fontSize, fontFamily) + 2 * LabelVerticalPadding;
 
             double anchorMargin = 0;
             if (point.Direction == AnchorDirection.Bottom)

@@ -32,7 +32,7 @@ namespace obsaVel.Views
                 this.WhenAnyValue(v => v.ViewModel.InitCommand)
                     .Where(x => x != null)
                     .Select(x => Unit.Default)
-                    .InvokeCommand(ViewModel.InitCommand)
+                    .InvokeCommand(this, v => v.ViewModel.InitCommand)
                     .DisposeWith(disposables);
 
                 this.BindCommand(this.ViewModel, vm => vm.ChangeOptionCommand, v => v.TapList)

@@ -4,6 +4,7 @@ using System.Reactive;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using obsaVel.Locales;
 using obsaVel.Helpers;
 using ReactiveUI;
@@ -127,7 +128,7 @@ namespace obsaVel.Views
 			var updatedBarPoint = UIHelper.GetScreenCoordinates(updatedContainer, ViewModels.AnchorDirection.Top);
 			
 			ViewModel?.SetAnchors(updatedPoint, surfButtonPoint, updatedBarPoint);
-			await ViewModel?.ShowHelp();
+			await (ViewModel?.ShowHelp() ?? Task.CompletedTask);
 		}
 
 		protected override void OnAppearing()

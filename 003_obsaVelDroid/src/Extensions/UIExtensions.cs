@@ -25,9 +25,9 @@ namespace obsaVel.Droid.Extensions
             Bitmap tintedBitmap = null;
             try
             {
-                // Uses the drawable's own bitmap when it has one. Otherwise it creates a blank
-                // bitmap the size of the drawable, or 1×1 when the size is unknown, so
-                // CreateBitmap never receives zero.
+                // Uses the drawable's own bitmap when it has one. Otherwise it draws the drawable
+                // onto a blank bitmap its size, or 1×1 when the size is unknown, so CreateBitmap
+                // never receives zero.
                 if (drawable is BitmapDrawable)
                 {
                     BitmapDrawable bitmapDrawable = (BitmapDrawable)drawable;
@@ -47,6 +47,9 @@ namespace obsaVel.Droid.Extensions
                     {
                         bitmap = Bitmap.CreateBitmap(drawable.IntrinsicWidth, drawable.IntrinsicHeight, Bitmap.Config.Argb8888);
                     }
+                    // The drawable has no bitmap of its own, so it is drawn onto the blank one.
+                    drawable.SetBounds(0, 0, bitmap.Width, bitmap.Height);
+                    drawable.Draw(new Canvas(bitmap));
                 }
 
                 // A mutable copy is needed so a Canvas can draw onto it. The source bitmap stays

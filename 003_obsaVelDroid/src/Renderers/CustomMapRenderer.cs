@@ -50,13 +50,13 @@ namespace obsaVel.Droid.Renderers
 		{
 			base.OnElementChanged(e);
 
-			if (e.NewElement != null && e.OldElement == null)
+			if (e.NewElement != null)
 			{
-				Element.OnMapLocationSet += Element_OnMapLocationSet;
+				e.NewElement.OnMapLocationSet += Element_OnMapLocationSet;
 			}
-			else if (e.OldElement != null)
+			if (e.OldElement != null)
 			{
-				Element.OnMapLocationSet -= Element_OnMapLocationSet;
+				e.OldElement.OnMapLocationSet -= Element_OnMapLocationSet;
 			}
 		}
 
@@ -175,7 +175,7 @@ namespace obsaVel.Droid.Renderers
 				}
 
 				// Build throws when no point was included, so an empty list ends in the catch
-				// below with the camera unchanged.
+				// below, which logs it, with the camera unchanged.
 				LatLngBounds bounds = builder.Build();
 				CameraUpdate cu = CameraUpdateFactory.NewLatLngBounds(bounds, padding);
 				NativeMap.MoveCamera(cu);
@@ -190,6 +190,7 @@ namespace obsaVel.Droid.Renderers
 			catch (Exception e)
 			{
 				var val = e.Message;
+				Android.Util.Log.Error("obsaVel", "Markers not shown: " + val);
 			}
 		}
 
@@ -225,6 +226,7 @@ namespace obsaVel.Droid.Renderers
 			{
 				var val = e.Message;
 				val = e.Message;
+				Android.Util.Log.Error("obsaVel", "Clustered markers not shown: " + val);
 			}
 		}
 

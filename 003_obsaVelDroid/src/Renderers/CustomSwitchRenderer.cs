@@ -24,6 +24,8 @@ namespace obsaVel.Droid.Renderers
             base.OnElementChanged(e);
 
             Switch switchView = (Switch) Android.Views.View.Inflate(Context, Resource.Layout.custom_switch, null);
+            // The inflated switch starts off, so it takes the element's state first.
+            switchView.Checked = Element.IsToggled;
 
             SetNativeControl(switchView);
 

@@ -58,8 +58,9 @@ namespace obsaVel.Droid.Renderers
             if (Control !=null && Control.Drawable == null)
             {
                 Log.Error("obsaVel", "Cargando imagenes pendientes");
-                // This reuses the source made in OnElementChanged; after a detach that source is
-                // already cancelled, so the restarted task may be skipped.
+                // A detach cancelled the source, so a new one is made for the restarted load.
+                if (LifeCycleTCS == null || LifeCycleTCS.IsCancellationRequested)
+                    LifeCycleTCS = new CancellationTokenSource();
                 LoadImages(MyElement?.Images?.ToList(), LifeCycleTCS.Token);
             }
         }

@@ -19,6 +19,8 @@ namespace obsaVel.Droid.Renderers
             // and so counts as 19 KB.
             var classRef = FindClass("android/graphics/Bitmap");
             var method = GetMethodID(classRef, "getByteCount", "()I");
+            // FindClass hands out a global reference, released here; the method id stays valid.
+            DeleteGlobalRef(classRef);
 
             var bitmapSize = CallIntMethod(value.Handle, method);
 

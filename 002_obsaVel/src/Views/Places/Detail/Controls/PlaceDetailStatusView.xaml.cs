@@ -33,7 +33,7 @@ namespace obsaVel.Views.Places.Detail.Controls
         /// CardInfo_PropertyChanged, which rebuilds all labels.
         /// </summary>
         public static readonly BindableProperty CardInfoProperty =
-        BindableProperty.Create(nameof(StatusCardInfoViewModel), typeof(StatusCardInfoViewModel), typeof(PlaceDetailStatusView), null, BindingMode.OneWay, null, CardInfo_PropertyChanged);
+        BindableProperty.Create(nameof(CardInfo), typeof(StatusCardInfoViewModel), typeof(PlaceDetailStatusView), null, BindingMode.OneWay, null, CardInfo_PropertyChanged);
 
         public StatusCardInfoViewModel CardInfo
         {

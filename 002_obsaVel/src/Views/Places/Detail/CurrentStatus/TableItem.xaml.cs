@@ -31,6 +31,10 @@ namespace obsaVel.Views.Places.Detail.CurrentStatus
         {
             base.OnBindingContextChanged();
 
+            // A recycled or removed cell has no view model.
+            if (vm == null)
+                return;
+
             // Date is split on whitespace: the first token goes to the bold Hour span and the last
             // to HourMeasure, so "10 h" shows "10" and "h". A single-token date puts that token in
             // both spans.

@@ -1,4 +1,5 @@
 using obsaVel.ViewModels;
+using System.Reactive.Disposables;
 using ReactiveUI;
 using ReactiveUI.XamForms;
 using Xamarin.Forms;
@@ -13,10 +14,10 @@ namespace obsaVel.Views.Places.Detail.Predictions {
 			// Must run first, since Map is created by the XAML.
 			InitializeComponent ();
 			this.WhenActivated (disposables => {
-				// Bindings are made inside WhenActivated so they only run while the view is shown;
-				// the disposables parameter goes unused here.
-				this.OneWayBind (ViewModel, vm => vm.MapLocations, v => v.Map.Pins);
-				this.OneWayBind (ViewModel, vm => vm.MapZoomLevel, v => v.Map.Zoom);
+				// Bindings are made inside WhenActivated and disposed on deactivation, so they only
+				// run while the view is shown.
+				this.OneWayBind (ViewModel, vm => vm.MapLocations, v => v.Map.Pins).DisposeWith (disposables);
+				this.OneWayBind (ViewModel, vm => vm.MapZoomLevel, v => v.Map.Zoom).DisposeWith (disposables);
 			});
 		}
 	}

@@ -11,7 +11,8 @@ namespace obsaVel.Views.Places.Detail.CurrentStatus.Controls {
 		/// </summary>
 		public GraphicSelector() {
 			_cell = new DataTemplate(typeof(GraphicViewCell));
-			_cellMini = new DataTemplate(typeof(GraphicViewCellMini));
+			// The compact view is not a cell, so a cell hosts it: a list takes cells only.
+			_cellMini = new DataTemplate(() => new ViewCell { View = new GraphicViewCellMini() });
 		}
 		
 		protected override DataTemplate OnSelectTemplate(object item, BindableObject container) {
