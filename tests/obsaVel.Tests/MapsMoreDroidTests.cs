@@ -262,6 +262,10 @@ namespace obsaVel.Tests
 
                 await app.Run(() => CrossConnectivity.AirplaneMode = false);
                 await app.Until(() => !Shown(notice), "the overlay gone");
+
+                // Back online the page reloads, and the connection drops again before the reload ends.
+                await app.Run(() => { CrossConnectivity.AirplaneMode = true; CrossConnectivity.AirplaneMode = false; CrossConnectivity.AirplaneMode = true; });
+                await app.Until(() => !page.ViewModel.IsBusy && notice.Text == message && Shown(notice), "the no-connection overlay after the reload", 5);
             }
             finally { await app.Run(() => CrossConnectivity.AirplaneMode = false); }
             Assert.Empty(await app.Alerts());

@@ -327,6 +327,12 @@ namespace obsaVel.Tests
             Assert.Contains("127.0.0.1", alert.Message);
             Assert.Equal((null, false), await app.Run(() => (detail.ViewModel.CurrentStatePredictions, Find<View>(detail, "CurrentStateMoreContainer").GestureRecognizers.OfType<TapGestureRecognizer>().First().Command.CanExecute(null))));
             Assert.Contains("/simo/seastate/harbor/999/extendedInfo?lang=es", app.Server.Requests);
+
+            // The predictions tab still asks for its days after the current state failed.
+            await app.Run(() => Tap(Find<View>(detail, "PredictionsTab")));
+            await app.Until(() => Platform.Alerts.Count > 1, "a second alert");
+            Assert.Contains("127.0.0.1", (await app.Alerts())[1].Message);
+            Assert.Contains("/simo/seastate/harbor/999/hourly?lang=es", app.Server.Requests);
         }
 
         [Fact]
