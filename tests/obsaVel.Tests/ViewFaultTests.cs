@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Android.Graphics.Drawables;
 using obsaVel.Droid.Renderers;
 using obsaVel.Models;
 using obsaVel.Views;
@@ -42,6 +44,51 @@ namespace obsaVel.Tests
 
             await app.Run(() => map.ClusteredPins = next);
             await app.Until(() => google.Markers.Select(m => m.Snippet).OrderBy(x => x).SequenceEqual(next.Select(p => p.Id).OrderBy(x => x)), "the new pins", 5);
+        }
+
+        [Fact]
+        public async Task AMapRendererHandedAnotherMapMovesForItAlone()
+        {
+            using var app = await AppHarness.Start();
+            await app.WaitForPage<TutorialView>();
+            var (first, second) = (new CustomMap(), new CustomMap());
+            await app.Run(() => Application.Current.MainPage = new ContentPage { Content = first });
+            CustomMapRenderer renderer = null;
+            await app.Until(() => (renderer = Platform.GetRenderer(first) as CustomMapRenderer)?.Control?.Map != null, "the map");
+            double Latitude() => renderer.Control.Map.CameraPosition.Target.Latitude;
+            MapSpan Around(double latitude, double longitude) => MapSpan.FromCenterAndRadius(new Position(latitude, longitude), Distance.FromKilometers(50));
+
+            await app.Run(() => { renderer.SetElement(second); second.MoveToRegion(Around(39.6, 2.9)); });
+            await app.Until(() => Math.Abs(Latitude() - 39.6) < 0.05, "the map on Baleares", 5);
+            await app.Run(() => first.MoveToRegion(Around(28.3, -16.5)));
+            Assert.InRange(await app.Run(Latitude), 39.55, 39.65);
+            await app.Run(() => renderer.SetElement(null));
+        }
+
+        [Fact]
+        public async Task ASwitchShownOnIsOnInItsNativeControl()
+        {
+            using var app = await AppHarness.Start();
+            await app.WaitForPage<TutorialView>();
+            var toggle = new Switch { IsToggled = true };
+            await app.Run(() => Application.Current.MainPage = new ContentPage { Content = toggle });
+            await app.Until(() => Platform.GetRenderer(toggle) is CustomSwitchRenderer renderer && renderer.Control.Checked, "the native switch on", 5);
+        }
+
+        [Fact]
+        public async Task ALayeredImageTakenOffBeforeItLoadsLoadsWhenPutBack()
+        {
+            using var app = await AppHarness.Start();
+            await app.WaitForPage<TutorialView>();
+            var image = new CompoundImage { Images = new List<string> { "White.png", "zone_1_2.png" } };
+            var stack = new StackLayout { Children = { image } };
+            await app.Run(() =>
+            {
+                Application.Current.MainPage = new ContentPage { Content = stack };
+                stack.Children.Remove(image);
+                stack.Children.Add(image);
+            });
+            await app.Until(() => ((DroidCompoundImageRenderer)Platform.GetRenderer(image)).Control.Drawable is BitmapDrawable, "the composed image", 5);
         }
     }
 }
