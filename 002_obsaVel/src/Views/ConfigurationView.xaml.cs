@@ -106,7 +106,7 @@ namespace obsaVel.Views
                 this.WhenAnyValue(v => v.ViewModel.InitCommand, v => v.ViewModel.SeaLevelUnitItems)
                     .Where(x => x.Item1 != null && x.Item2 == null)
                     .Select(x => System.Reactive.Unit.Default)
-                    .InvokeCommand(ViewModel.InitCommand)
+                    .InvokeCommand(this, v => v.ViewModel.InitCommand)
                     .DisposeWith(disposables);
             });
         }

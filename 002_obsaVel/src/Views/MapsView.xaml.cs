@@ -29,7 +29,7 @@ namespace obsaVel.Views
                 this.WhenAnyValue(v => v.ViewModel.LoadCommand, v => v.ViewModel.MapTypes)
                     .Where(x => x.Item1 != null && (x.Item2 == null || !x.Item2.Any()))
                     .Select(x => Unit.Default)
-                    .InvokeCommand(ViewModel.LoadCommand)
+                    .InvokeCommand(this, v => v.ViewModel.LoadCommand)
                     .DisposeWith(disposables);
 
                 this.OneWayBind(ViewModel, vm => vm.MapTypes, v => v.MapTypeSelector.ItemsSource)

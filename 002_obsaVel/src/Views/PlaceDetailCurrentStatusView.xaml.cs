@@ -34,12 +34,12 @@ namespace obsaVel.Views
                 disposables(this.WhenAnyValue(v => v.ViewModel.InitCommand, v => v.ViewModel.Graphics)
                     .Where(x => x.Item1 != null && (x.Item2 == null || !x.Item2.Any()))
                     .Select(x => Unit.Default)
-                    .InvokeCommand(ViewModel.InitCommand));
+                    .InvokeCommand(this, v => v.ViewModel.InitCommand));
 
                 disposables(this.WhenAnyValue(v => v.ViewModel.CheckUserCommand)
                     .Where(x => x != null)
                     .Select(x => Unit.Default)
-                    .InvokeCommand(ViewModel.CheckUserCommand));
+                    .InvokeCommand(this, v => v.ViewModel.CheckUserCommand));
 
                 disposables(this.OneWayBind(ViewModel, vm => vm.Bundle.Location.Name, v => v.NavBar.Title));
 

@@ -30,7 +30,7 @@ namespace obsaVel.Views
                 this.WhenAnyValue(v => v.ViewModel.InitCommand, v => v.ViewModel.Graphics, (a, b) => new { A = a, B = b })
                     .Where(x => x.A != null && (x.B == null || !x.B.Any()))
                     .Select(x => Unit.Default)
-                    .InvokeCommand(ViewModel.InitCommand)
+                    .InvokeCommand(this, v => v.ViewModel.InitCommand)
                     .DisposeWith(disposables);
 
                 this.OneWayBind(ViewModel, vm => vm.Bundle.Location.LocationType, v => v.NavBar.LocationType)

@@ -32,7 +32,7 @@ namespace obsaVel.Views
                 this.WhenAnyValue(v => v.ViewModel.InitCommand, v => v.ViewModel.LastInfoDate)
                     .Where(x => x.Item1 != null && x.Item2 == default(System.DateTime))
                     .Select(x => Unit.Default)
-                    .InvokeCommand(ViewModel.InitCommand)
+                    .InvokeCommand(this, v => v.ViewModel.InitCommand)
                     .DisposeWith(disposables);
 
                 this.Bind(ViewModel, vm => vm.SelectedTab, v => v.TabCarousel.Position, v => (int)v, v => (PlaceDetailViewModel.DetailTab)v)

@@ -111,7 +111,7 @@ namespace obsaVel.Views
 				})
 					.Where(x => x.Item1 != null && string.IsNullOrEmpty(x.Item2))
 					.Select(x => System.Reactive.Unit.Default)
-					.InvokeCommand(ViewModel.InitCommand)
+					.InvokeCommand(this, v => v.ViewModel.InitCommand)
 					.DisposeWith(disposables);
 			});
 		}

@@ -62,7 +62,7 @@ namespace obsaVel.Views
                 this.WhenAnyValue(v => v.ViewModel.InitCommand, v => v.ViewModel.SeaTemperatureUnitItems)
                     .Where(x => x.Item1 != null && x.Item2 == null)
                     .Select(x => Unit.Default)
-                    .InvokeCommand(ViewModel.InitCommand)
+                    .InvokeCommand(this, v => v.ViewModel.InitCommand)
                     .DisposeWith(disposables);
             });
         }

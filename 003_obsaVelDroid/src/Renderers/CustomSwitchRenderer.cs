@@ -25,7 +25,7 @@ namespace obsaVel.Droid.Renderers
 
             Switch switchView = (Switch) Android.Views.View.Inflate(Context, Resource.Layout.custom_switch, null);
             // The inflated switch starts off, so it takes the element's state first.
-            switchView.Checked = Element.IsToggled;
+            switchView.Checked = e.NewElement?.IsToggled ?? false;
 
             SetNativeControl(switchView);
 
