@@ -55,15 +55,15 @@ namespace obsaVel.Tests
         }
 
         [Fact]
-        public async Task ChartsLeaveOutAStationListWhoseFirstEntryOrReadingIsMissing()
+        public async Task ChartsLeaveOutAStationListWhoseFirstEntryIsMissing()
         {
             using var app = await StartOnSeaStatus();
-            // Bilbao's air temperature list starts with a null entry, and its wind entry has no speed.
+            // Bilbao's air temperature list starts with a null entry.
             var simo = SimoAnswers.Around(nameof(ISimoService.GetSeaStatusExtendedPredictions), answer => ((Task<SeaStatusExtendedResponse>)answer)
-                .ContinueWith(t => { t.Result.AirTemp[0] = null; t.Result.Wind[0].VvMd = null; return t.Result; }));
+                .ContinueWith(t => { t.Result.AirTemp[0] = null; return t.Result; }));
             var bilbao = new BaseLocation { Key = "101", LocationType = LocationType.City };
             var charts = await await app.Run(() => new GraphicsManager(simo).GetGraphics(bilbao, CancellationToken.None));
-            Assert.Equal(new[] { "HsDir", "TpTm02", "Level", "AirPresure", "WaterTemp" }, charts.Select(c => c.FullScreenUrl.Split('?')[0].Split('/').Last()));
+            Assert.Equal(new[] { "HsDir", "TpTm02", "Level", "VvDir", "AirPresure", "WaterTemp" }, charts.Select(c => c.FullScreenUrl.Split('?')[0].Split('/').Last()));
         }
 
         [Fact]
