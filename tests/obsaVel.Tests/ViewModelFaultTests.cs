@@ -47,9 +47,9 @@ namespace obsaVel.Tests
             }
         }
 
-        static async Task<AppHarness> StartOnSeaStatus(UserType user = UserType.Simple)
+        static async Task<AppHarness> StartOnSeaStatus()
         {
-            var app = await AppHarness.Start(s => { s.SetTutorialDone(true); s.SetUserType(user); });
+            var app = await AppHarness.Start(s => { s.SetTutorialDone(true); s.SetUserType(UserType.Simple); });
             await app.WaitForPage<SeaStatusView>();
             return app;
         }
@@ -126,6 +126,7 @@ namespace obsaVel.Tests
             Assert.False(page.IsAlive, "the page is still held");
             Assert.False(viewModel.IsAlive, "the view model is still held");
         }
+
         [Fact]
         public async Task SeaStatusForecastDatesFollowTheChosenLayer()
         {
